@@ -125,7 +125,9 @@ namespace BaseCampCommon
                     string[] fenevisionFiles;
                     string[] edgeNetFiles;
 
-                    string[] directories = Directory.GetDirectories(sDir);
+                    // Paths are kept in backslash form, as on Windows, wherever the platform separates with
+                    // another character.
+                    string[] directories = Array.ConvertAll(Directory.GetDirectories(sDir), d => d.Replace(Path.DirectorySeparatorChar, '\\'));
                     foreach (string directory in directories)
                     {
                         bool skipDir = false;
@@ -148,7 +150,7 @@ namespace BaseCampCommon
                                 paradigmFeneGetFiles = Directory.GetFiles(directory, "ParadigmPlus.exe");
                                 foreach (string paradigmFeneGetFile in paradigmFeneGetFiles)
                                 {
-                                    m_oClientFiles.Add(paradigmFeneGetFile);
+                                    m_oClientFiles.Add(paradigmFeneGetFile.Replace(Path.DirectorySeparatorChar, '\\'));
                                 }
                                 edgeNetFiles = Directory.GetFiles(directory, "Edgenet.exe");
                                 if (edgeNetFiles.Length > 0) 

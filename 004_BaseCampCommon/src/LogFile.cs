@@ -20,6 +20,17 @@ namespace BaseCampCommon
         /// </summary>
         public const string LOG_DIRECTORY = "ServiceLogs";
 
+        /// <summary>
+        /// History of the autoloader runs, in LOG_DIRECTORY: the service writes it, the tray's
+        /// History menu shows it.
+        /// </summary>
+        public const string AUTOLOADER_HISTORY_FILE = "AutoloaderHistory.log";
+
+        /// <summary>
+        /// History of the integration framework runs, in LOG_DIRECTORY.
+        /// </summary>
+        public const string INTEGRATION_HISTORY_FILE = "IntegrationHistory.log";
+
         // Variables
         private System.IO.TextWriter m_oTW;
 

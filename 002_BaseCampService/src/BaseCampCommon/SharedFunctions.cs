@@ -154,8 +154,20 @@ namespace BaseCampCommon
 			return Ret;
 		}
 		
+		/// <summary>
+		/// Windows ACLs exist only on Windows NT; elsewhere the security helpers leave the file as it is.
+		/// </summary>
+		public static bool HasAccessControl
+        {
+			get {
+				return Environment.OSVersion.Platform == PlatformID.Win32NT;
+			}
+		}
+		
 		public static void SetFileSecurity(string FilePath)
         {
+			if (!HasAccessControl)
+				return;
 			SecurityIdentifier sid = new SecurityIdentifier ("S-1-5-32-545");
 			FileSecurity Permission = File.GetAccessControl(FilePath);
 			Permission.AddAccessRule(new FileSystemAccessRule(sid, FileSystemRights.FullControl, AccessControlType.Allow));
@@ -164,6 +176,8 @@ namespace BaseCampCommon
 		
 		public static void SetDirSecurity(string DirPath)
         {
+			if (!HasAccessControl)
+				return;
 			SecurityIdentifier sid = new SecurityIdentifier ("S-1-5-32-545");
 			DirectorySecurity Permission = Directory.GetAccessControl(DirPath);
 			Permission.AddAccessRule(new FileSystemAccessRule(sid, FileSystemRights.FullControl, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, PropagationFlags.None, AccessControlType.Allow));
@@ -172,6 +186,8 @@ namespace BaseCampCommon
 		
 		public static void LowerFileSecurity(string FilePath)
         {
+			if (!HasAccessControl)
+				return;
 			SecurityIdentifier sid = new SecurityIdentifier ("S-1-5-32-545");
 			FileSecurity Permission = File.GetAccessControl(FilePath);
 			Permission.RemoveAccessRule(new FileSystemAccessRule(sid, FileSystemRights.FullControl, AccessControlType.Allow));
@@ -180,6 +196,8 @@ namespace BaseCampCommon
 		
 		public static void LowerDirSecurity(string DirPath)
         {
+			if (!HasAccessControl)
+				return;
 			SecurityIdentifier sid = new SecurityIdentifier ("S-1-5-32-545");
 			DirectorySecurity Permission = Directory.GetAccessControl(DirPath);
 			Permission.RemoveAccessRule(new FileSystemAccessRule(sid, FileSystemRights.FullControl, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, PropagationFlags.None, AccessControlType.Allow));

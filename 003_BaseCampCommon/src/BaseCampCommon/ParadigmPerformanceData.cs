@@ -3,7 +3,6 @@ using System.IO;
 using System.Text;
 using System.Security.AccessControl;
 using System.Security.Principal;
-using BaseCampLib;
 using System.Xml;
 
 namespace BaseCampCommon
