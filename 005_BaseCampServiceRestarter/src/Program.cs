@@ -15,7 +15,7 @@ namespace BaseCampServiceRestarter {
                     File.Delete(destination + @"\RestartService");
                 }
 
-                ServiceController winServiceController = new ServiceController("FENMERO Paradigm Base Camp");
+                ServiceController winServiceController = new ServiceController("Northwind Base Camp");
                 TimeSpan winDesiredTimeout = TimeSpan.FromMilliseconds(30000.0);
                 // Only a running service is restarted; a stopped or pending service is left as it
                 // is.

@@ -22,7 +22,7 @@ namespace BaseCampSafetyNet
             //so we can overwrite existing files
             try
             {
-                ServiceController xBaseCampService = new ServiceController("FENMERO Paradigm Base Camp");
+                ServiceController xBaseCampService = new ServiceController("Northwind Base Camp");
                 TimeSpan xTimeout = TimeSpan.FromMilliseconds(30000); //give this 30 seconds to stop
 
                 if (xBaseCampService.Status == ServiceControllerStatus.Running)

@@ -3,7 +3,6 @@ using System.IO;
 using System.Management;
 using BaseCampCommon;
 using System.Collections.Generic;
-using Xceed.Zip;
 using System.Diagnostics;
 using System.Globalization;
 
