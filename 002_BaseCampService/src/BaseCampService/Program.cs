@@ -14,7 +14,6 @@ using System.Windows.Forms;
 using Microsoft.Win32;
 using System.ServiceProcess;
 using BaseCampCommon;
-using BaseCampCommon.Email;
 
 namespace BaseCampService
 {

@@ -480,6 +480,15 @@ namespace BaseCampService
         }
     }
 
+    /// <summary>
+    /// Recovery action of the service's failure actions; the values are the Win32 SC_ACTION_TYPE ones.
+    /// </summary>
+    public enum RecoverAction
+    {
+        None = 0,
+        Restart = 1
+    }
+
     public class FailureAction
     {
         RecoverAction type = RecoverAction.None;

@@ -511,10 +511,10 @@ namespace BaseCampService
             var installedApplicatons = InstalledApplications.None;
             // These flags are read before LoadFromConfig below reloads m_oBCInfo, so they reflect
             // its state from before this call.
-            if (m_oBCInfo.SeldelixExists)
-                installedApplicatons |= InstalledApplications.Seldelix;
-            if (m_oBCInfo.DortenoExists)
-                installedApplicatons |= InstalledApplications.Dorteno;
+            if (m_oBCInfo.EdgenetExists)
+                installedApplicatons |= InstalledApplications.Edgenet;
+            if (m_oBCInfo.FenevisionExists)
+                installedApplicatons |= InstalledApplications.Fenevision;
 
             // The flags enum is sent as its underlying numeric value, with each bit marking one
             // installed application.

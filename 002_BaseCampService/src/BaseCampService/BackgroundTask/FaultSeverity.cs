@@ -1,0 +1,11 @@
+using System;
+
+namespace BaseCampService.BackgroundTask
+{
+    /// <summary>
+    /// Severity of a plugin fault, carried by PluginFaultEventArgs.
+    /// </summary>
+    public enum FaultSeverity
+    {
+    }
+}
