@@ -452,9 +452,13 @@ namespace BaseCampCommon
         {
             IsRunning = true;
             m_ServerInfo = info;
-            // Set up the user as able to access the pipe
-            PipeSecurity pipeSecurity = new PipeSecurity();
-            pipeSecurity.AddAccessRule(new PipeAccessRule(WindowsIdentity.GetCurrent().Name, PipeAccessRights.FullControl, AccessControlType.Allow));
+            // Set up the user as able to access the pipe, where the platform has Windows ACLs
+            PipeSecurity pipeSecurity = null;
+            if (SharedFunctions.HasAccessControl)
+            {
+                pipeSecurity = new PipeSecurity();
+                pipeSecurity.AddAccessRule(new PipeAccessRule(WindowsIdentity.GetCurrent().Name, PipeAccessRights.FullControl, AccessControlType.Allow));
+            }
 
             // Create pipe with proper name for the caller
             // WARNING: Size of buffer is critical. Larger than 1024 makes it hang because it tries to get
