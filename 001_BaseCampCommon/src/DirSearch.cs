@@ -142,8 +142,9 @@ namespace BaseCampCommon
                             skipDir = true;
                         }
 
-                        // Hidden folders and their subtrees are never searched.
-                        if ((info.Attributes & FileAttributes.Hidden) != FileAttributes.Hidden && !skipDir)
+                        // Hidden folders and their subtrees are never searched, nor linked folders: a link
+                        // back to a parent folder would never end the walk.
+                        if ((info.Attributes & FileAttributes.Hidden) != FileAttributes.Hidden && (info.Attributes & FileAttributes.ReparsePoint) == 0 && !skipDir)
                         {
                             try
                             {

@@ -60,6 +60,8 @@ namespace System.ServiceProcess
 
         /// <summary>
         /// A lock file left by a process that is gone would stop mono-service from starting, so it is removed first.
+        /// The mono-service script cannot pass on a name with spaces: it is given none and starts the first service
+        /// of the program, its only one.
         /// </summary>
         public void Start()
         {
@@ -67,7 +69,7 @@ namespace System.ServiceProcess
                 throw new InvalidOperationException(m_sServiceName + " is already running.");
             File.Delete(LockPath);
 
-            ProcessStartInfo oStartInfo = new ProcessStartInfo("mono-service", string.Format("-d:\"{0}\" -l:\"{1}\" -n:\"{2}\" \"{0}/\\{3}\"", m_sFolder, LockPath, m_sServiceName, SERVICE_FILE));
+            ProcessStartInfo oStartInfo = new ProcessStartInfo("mono-service", string.Format("-d:\"{0}\" -l:\"{1}\" \"{0}/\\{2}\"", m_sFolder, LockPath, SERVICE_FILE));
             oStartInfo.UseShellExecute = false;
             oStartInfo.EnvironmentVariables["MONO_IOMAP"] = "all";
             using (Process oHost = Process.Start(oStartInfo))
