@@ -96,17 +96,13 @@ namespace BaseCampService
             m_bStopping = true;
             if (m_oSearch != null)
                 m_oSearch.Stop();
-            List<WaitHandle> oDone = new List<WaitHandle>();
             foreach (Timer oTimer in m_oTimers)
-            {
-                ManualResetEvent oEvent = new ManualResetEvent(false);
-                oTimer.Dispose(oEvent);
-                oDone.Add(oEvent);
-            }
+                oTimer.Dispose();
             if (m_oTaskManager != null)
                 m_oTaskManager.Dispose();
-            if (oDone.Count > 0)
-                WaitHandle.WaitAll(oDone.ToArray(), STOP_TIMEOUT_MS);
+            // A running job holds the job lock until it ends.
+            if (Monitor.TryEnter(m_oJobLock, STOP_TIMEOUT_MS))
+                Monitor.Exit(m_oJobLock);
         }
         #endregion
 
@@ -242,8 +238,6 @@ namespace BaseCampService
                 FENMEROLaunchProcessResult oResult = FENMEROProcess.Launch(oParams);
                 if (oResult.Result == FENMEROLaunchProcessResult.FENMEROLaunchProcessResults.Success)
                     m_oAutoloaderLog.Write((AutoloaderExitCodes)oResult.ExitCode, Rec);
-                else
-                    m_oErrorLog.Write("Autoloader not found in " + sClientDir);
             }
             finally
             {
