@@ -38,5 +38,73 @@ namespace BaseCamp.Tests
             Assert.False(oBack.ProcessAutoloadersEnabled);
             Assert.True(oBack.UseBackup);
         }
+    
+        private static ClientConfig Client(string sLocation, bool bLowVersion, string sVersion)
+        {
+            ClientConfig oConfig = new ClientConfig();
+            oConfig.Location = sLocation;
+            oConfig.LowVersion = bLowVersion;
+            oConfig.Version = sVersion;
+            return oConfig;
+        }
+
+        [Fact]
+        public void MergeListsUpgradesVersionsRemovesOnlyOnFullSearchAndAppendsNew()
+        {
+            ClientConfig oLow = Client("C:\\A\\ParadigmPlus.exe", true, "1");
+            ClientConfig oGone = Client("C:\\B\\ParadigmPlus.exe", false, "2");
+            ClientConfigList oMain = new ClientConfigList { oLow, oGone };
+            ClientConfigList oFound = new ClientConfigList { Client("c:\\a\\paradigmplus.exe", false, "3"), Client("C:\\C\\ParadigmPlus.exe", false, "4") };
+
+            Assert.True(ClientConfigList.MergeLists(oMain, oFound, false));
+            Assert.False(oLow.LowVersion);
+            Assert.Equal("3", oLow.Version);
+            Assert.Equal(new[] { "C:\\A\\ParadigmPlus.exe", "C:\\B\\ParadigmPlus.exe", "C:\\C\\ParadigmPlus.exe" }, oMain.ConvertAll(c => c.Location));
+
+            ClientConfigList oFullSearch = new ClientConfigList { Client("C:\\A\\ParadigmPlus.exe", false, "3"), Client("C:\\C\\ParadigmPlus.exe", false, "4") };
+            Assert.True(ClientConfigList.MergeLists(oMain, oFullSearch, true));
+            Assert.DoesNotContain(oGone, oMain);
+            Assert.Equal(2, oMain.Count);
+
+            ClientConfigList oSame = new ClientConfigList { Client("C:\\A\\ParadigmPlus.exe", false, "3") };
+            Assert.False(ClientConfigList.MergeLists(oMain, oSame, false));
+        }
+
+        [Fact]
+        public void ArrangeListPutsLowVersionLastAndMapsClones()
+        {
+            ClientConfig oA = Client("A", true, "");
+            ClientConfig oB = Client("B", false, "");
+            ClientConfig oC = Client("C", true, "");
+            ClientConfigList oList = new ClientConfigList { oA, oB, oC };
+            System.Collections.Generic.Dictionary<ClientConfig, ClientConfig> oMapping;
+
+            oList.ArrangeList(out oMapping);
+
+            Assert.Equal(new[] { "B", "A", "C" }, oList.ConvertAll(c => c.Location));
+            Assert.Same(oList[0], oMapping[oB]);
+            Assert.NotSame(oB, oList[0]);
+        }
+
+        [Fact]
+        public void IsConfigCompleteNeedsCredentialsOnlyWhereAutoloadersRun()
+        {
+            ClientConfig oConfig = Client("A", false, "");
+            ClientConfigList oList = new ClientConfigList();
+            Assert.True(oList.IsConfigComplete());
+
+            oList.Add(oConfig);
+            Assert.False(oList.IsConfigComplete());
+
+            oConfig.UserName = "user";
+            Assert.False(oList.IsConfigComplete());
+
+            oConfig.Password = "pwd";
+            Assert.True(oList.IsConfigComplete());
+
+            oConfig.Password = string.Empty;
+            oConfig.ProcessAutoloadersEnabled = false;
+            Assert.True(oList.IsConfigComplete());
+        }
     }
 }
