@@ -60,14 +60,19 @@ namespace System.ServiceProcess
 
         /// <summary>
         /// A lock file left by a process that is gone would stop mono-service from starting, so it is removed first.
+        /// Like the service control manager, it refuses to start a service whose program is not there. The
+        /// mono-service script splits its arguments at spaces, so the service's name is not passed: mono-service
+        /// runs the one service the program defines.
         /// </summary>
         public void Start()
         {
             if (GetProcessId() > 0)
                 throw new InvalidOperationException(m_sServiceName + " is already running.");
+            if (!File.Exists(Path.Combine(m_sFolder, SERVICE_FILE)))
+                throw new InvalidOperationException(m_sServiceName + " cannot be started: " + SERVICE_FILE + " is missing.");
             File.Delete(LockPath);
 
-            ProcessStartInfo oStartInfo = new ProcessStartInfo("mono-service", string.Format("-d:\"{0}\" -l:\"{1}\" -n:\"{2}\" \"{0}/\\{3}\"", m_sFolder, LockPath, m_sServiceName, SERVICE_FILE));
+            ProcessStartInfo oStartInfo = new ProcessStartInfo("mono-service", string.Format("-d:\"{0}\" -l:\"{1}\" \"{0}/\\{2}\"", m_sFolder, LockPath, SERVICE_FILE));
             oStartInfo.UseShellExecute = false;
             oStartInfo.EnvironmentVariables["MONO_IOMAP"] = "all";
             using (Process oHost = Process.Start(oStartInfo))
