@@ -33,7 +33,17 @@ namespace BaseCampWebHost
             while (true)
             {
                 TcpClient oClient = oListener.AcceptTcpClient();
-                ThreadPool.QueueUserWorkItem(delegate { Serve(oHost, oClient); });
+                ThreadPool.QueueUserWorkItem(delegate
+                {
+                    try
+                    {
+                        Serve(oHost, oClient);
+                    }
+                    catch (IOException)
+                    {
+                        // The client went away before the answer.
+                    }
+                });
             }
         }
 
