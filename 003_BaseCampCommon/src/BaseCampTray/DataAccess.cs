@@ -2,6 +2,7 @@ using System.Web.Services;
 
 using BaseCampTray.WebServices;
 using BaseCampCommon;
+using ReturnCodes = BaseCampCommon.ReturnCodes;
 using System.Web;
 
 namespace BaseCampTray

@@ -5,7 +5,6 @@ using System.IO;
 using System.Diagnostics;
 
 using BaseCampCommon;
-using BaseCampCommon.Objects;
 
 namespace BaseCampTray
 {
@@ -24,7 +23,7 @@ namespace BaseCampTray
         {
             InitializeComponent();
 
-            this.Icon = BaseCampTray.Properties.Resources.AppIcon;
+            this.Icon = Properties.Resources.AppIcon;
 
             m_gInstallGuid = InstallGuid;
             m_oErrorLog = Errorlog;

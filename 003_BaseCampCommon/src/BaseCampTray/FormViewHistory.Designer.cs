@@ -28,7 +28,7 @@ namespace BaseCampTray
         /// </summary>
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(BaseCampTray.FormViewHistory));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FormViewHistory));
             this.pnlButtons = new System.Windows.Forms.Panel();
             this.cbShowInactive = new System.Windows.Forms.CheckBox();
             this.pnlRightAlignButtons = new System.Windows.Forms.Panel();

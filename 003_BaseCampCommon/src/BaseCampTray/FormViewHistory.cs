@@ -142,72 +142,72 @@ namespace BaseCampTray
                                         //Green icon
                                         sStatus = Strings.AutoloaderExitCodesNoUpdatesNeededShortMsg;
                                         break;
-                                    case (int)AutoloaderExitCodes.SUCCESS:
+                                    case (int)AutoloaderExitCodes.Success:
                                         bClientUpdated = true;
                                         //Green icon
                                         sStatus = Strings.AutoloaderExitCodesSuccessShortMsg;
                                         break;
-                                    case (int)AutoloaderExitCodes.UnknownError:
+                                    case (int)AutoloaderExitCodes.ErrorOccurred:
                                         //Red icon
                                         sStatus = Strings.AutoloaderExitCodesErrorOccurredShortMsg;
                                         sResolution = Strings.AutoloaderExitCodesErrorOccurredResolutionShortMsg;
                                         bError = true;
                                         break;
-                                    case (int)AutoloaderExitCodes.AutoLoaderOutOfDate:
+                                    case (int)AutoloaderExitCodes.AutoloaderUpdateNeeded:
                                         //Red icon
                                         sStatus = Strings.AutoloaderExitCodesAutoloaderUpdateNeededShortMsg;
                                         sResolution = Strings.AutoloaderExitCodesErrorOccurredResolutionShortMsg;
                                         bError = true;
                                         break;
-                                    case (int)AutoloaderExitCodes.AutoLoaderAlreadyRunning:
+                                    case (int)AutoloaderExitCodes.AutoloaderRunning:
                                         //Yellow icon
                                         sStatus = Strings.AutoloaderExitCodesAutoloaderRunningShortMsg;
                                         sResolution = Strings.AutoloaderExitCodesErrorOccurredResolutionShortMsg;
                                         bWarning = true;
                                         break;
-                                    case (int)AutoloaderExitCodes.LoginCredentialsInvalid:
+                                    case (int)AutoloaderExitCodes.LoginFailed:
                                         //Red icon
                                         sStatus = Strings.AutoloaderExitCodesLoginFailedShortMsg;
                                         sResolution = Strings.AutoloaderExitCodesLoginFailedShortResolutionMsg;
                                         bError = true;
                                         break;
-                                    case (int)AutoloaderExitCodes.ClientCacheFileInvalid:
+                                    case (int)AutoloaderExitCodes.InvalidCache:
                                         //Yellow icon
                                         sStatus = Strings.AutoloaderExitCodesInvalidCacheShortMsg;
                                         sResolution = Strings.AutoloaderExitCodesInvalidCacheShortResolutionMsg;
                                         bWarning = true;
                                         break;
-                                    case (int)AutoloaderExitCodes.UnableToConnectServer:
+                                    case (int)AutoloaderExitCodes.CannotConnectToServer:
                                         //Red icon
                                         sStatus = Strings.AutoloaderExitCodesCannotConnectToServerShortMsg;
                                         sResolution = Strings.AutoloaderExitCodesCannotConnectToServerShortResolutionMsg;
                                         bError = true;
                                         break;
-                                    case (int)AutoloaderExitCodes.ServiceFailed:
+                                    case (int)AutoloaderExitCodes.AutoloaderUnexpectedShutdown:
                                         //Red icon
                                         sStatus = Strings.AutoloaderExitCodesErrorOccurredShortMsg;
                                         sResolution = Strings.AutoloaderExitCodesErrorOccurredResolutionShortMsg;
                                         bError = true;
                                         break;
-                                    case (int)AutoloaderExitCodes.ClientFolderNotFound:
+                                    case (int)AutoloaderExitCodes.AutoloaderHeartbeatStale:
                                         //Red icon
                                         sStatus = Strings.AutoloaderExitCodesErrorOccurredShortMsg;
                                         sResolution = Strings.AutoloaderExitCodesErrorOccurredResolutionShortMsg;
                                         bError = true;
                                         break;
-                                    case (int)AutoloaderExitCodes.CachedClientNotFound:
+                                    case (int)AutoloaderExitCodes.CacheUpdatedAndErrorOccurred:
                                         //Yellow icon
                                         sStatus = Strings.AutoloaderExitCodesCacheUpdatedAndErrorOccurredShortMsg;
                                         sResolution = Strings.AutoloaderExitCodesCacheUpdatedAndErrorOccurredShortResolutionMsg;
                                         bWarning = true;
                                         break;
-                                    case (int)AutoloaderExitCodes.CachedClientTampered:
+                                    case (int)AutoloaderExitCodes.CacheUpdatedAndAutoloaderRunning:
                                         //Yellow icon
                                         sStatus = Strings.AutoloaderExitCodesCacheUpdatedAndErrorOccurredShortMsg;
                                         sResolution = Strings.AutoloaderExitCodesCacheUpdatedAndErrorOccurredShortResolutionMsg;
                                         bWarning = true;
                                         break;
-                                    case (int)AutoloaderExitCodes.TrayServiceMismatch:
+                                    case (int)AutoloaderExitCodes.BaseCampVersionMismatch:
                                         //Yellow icon
                                         sStatus = Strings.AutoloaderExitCodesBaseCampVersionMismatchShortMsg;
                                         sResolution = Strings.AutoloaderExitCodesBaseCampVersionMismatchShortResolutionMsg;
