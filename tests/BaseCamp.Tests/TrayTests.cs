@@ -27,6 +27,12 @@ namespace BaseCamp.Tests
             {
                 oTray.Show();
                 Assert.True(oTray.Visible);
+                Find<Button>(oTray, "btnQuickSearch").PerformClick();
+                FormSetupAutomatic oSearch = Application.OpenForms.OfType<FormSetupAutomatic>().Single();
+                Pump(() => Find<Button>(oSearch, "btnNext").Enabled);
+                OnShown<FormSetupUserPwdEntry>(f => Find<Button>(f, "btnBack").PerformClick());
+                Find<Button>(oSearch, "btnNext").PerformClick();
+                Assert.True(oSearch.Visible && oSearch.Enabled);
                 OnShown<FormSetupUserPwdEntry>(delegate(FormSetupUserPwdEntry f)
                 {
                     Find<TextBox>(f, "txtUserName").Text = "bob";
@@ -34,9 +40,6 @@ namespace BaseCamp.Tests
                     OnShown<FormSetupFinish>(f2 => Find<Button>(f2, "btnNext").PerformClick());
                     Find<Button>(f, "btnNext").PerformClick();
                 });
-                Find<Button>(oTray, "btnQuickSearch").PerformClick();
-                FormSetupAutomatic oSearch = Application.OpenForms.OfType<FormSetupAutomatic>().Single();
-                Pump(() => Find<Button>(oSearch, "btnNext").Enabled);
                 Find<Button>(oSearch, "btnNext").PerformClick();
             }
             ClientConfigList oList = Clients();

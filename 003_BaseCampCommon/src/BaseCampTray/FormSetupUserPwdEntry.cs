@@ -60,8 +60,9 @@ namespace BaseCampTray
 
         private void btnBack_Click(object sender, EventArgs e)
         {
-            // Hiding this dialog ends its ShowDialog; the search page takes its size and position.
-            this.Hide();
+            // Closing this dialog ends its ShowDialog and enables the search page again, which
+            // takes its size and position.
+            Close();
             Owner.Height = this.Height;
             Owner.Width = this.Width;
             Owner.Location = Location;
