@@ -24,6 +24,7 @@ namespace BaseCamp.Tests
             Application.SetUnhandledExceptionMode(UnhandledExceptionMode.ThrowException);
             Directory.CreateDirectory(Path);
             File.Copy(AppDomain.CurrentDomain.BaseDirectory + "/../BaseCamp/BaseCampTray.exe", Path + "/BaseCampTray.exe");
+            AppDomain.CurrentDomain.DomainUnload += delegate { Directory.Delete(Path, true); };
             AppDomain.CurrentDomain.AssemblyResolve += delegate(object sender, ResolveEventArgs e)
             {
                 return e.Name.StartsWith("BaseCampTray,") ? Assembly.LoadFrom(Path + "/.\\BaseCampTray.exe") : null;
