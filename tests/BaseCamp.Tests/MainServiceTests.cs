@@ -94,6 +94,11 @@ namespace BaseCamp.Tests
             return File.Exists(sFile) ? File.ReadAllText(sFile) : string.Empty;
         }
 
+        private static string WebData(string sFolder)
+        {
+            return Path.Combine(Environment.GetEnvironmentVariable("BASECAMP_WEB_DATA"), sFolder);
+        }
+
         private BaseCampAppInfo ReadInfo()
         {
             BaseCampAppInfo oInfo = new BaseCampAppInfo();
@@ -156,6 +161,35 @@ namespace BaseCamp.Tests
         }
 
         [Fact]
+        public void S2_SendsAQueuedErrorMailToTheRelay()
+        {
+            string sSubject = "Basecamp Error Occurred " + Guid.NewGuid();
+            EmailQueue.AddMessageToQueue(m_sAppPath, new EmailData("ops@customer.example", "donotreply@vendor.example", sSubject, "body"));
+
+            RunJob(TimerObjects.EmailQueue);
+
+            Assert.Empty(Directory.GetFiles(Path.Combine(m_sAppPath, "EmailQueue")));
+            Assert.Contains(Directory.GetFiles(WebData("mail")), sFile => File.ReadAllText(sFile).Contains("Subject: " + sSubject));
+        }
+
+        [Fact]
+        public void S3_UploadsAPastDaysPerformanceDataAndDeletesIt()
+        {
+            ClientConfig oClient = AddClient(0);
+            Guid gUser = Guid.NewGuid();
+            string sUserDir = Path.Combine(m_sRoot, oClient.ClientName, "BaseCampFiles", gUser.ToString());
+            Directory.CreateDirectory(sUserDir);
+            string sFile = Path.Combine(sUserDir, "AutoloaderPerformanceData_" + DateTime.Now.AddDays(-1).ToString("MMddyyyy"));
+            File.WriteAllBytes(sFile, new Encryption().Encrypt(new AutoloaderPerformanceData().GetSerialization()));
+
+            RunJob(TimerObjects.PerformanceData);
+
+            Assert.False(File.Exists(sFile));
+            Assert.True(ReadInfo().LastPerformanceDataSend > m_dtStart);
+            Assert.Contains(Directory.GetFiles(WebData("performance")), sStored => File.ReadAllText(sStored).Contains(gUser.ToString()));
+        }
+
+        [Fact]
         public void S4_StartsTheConfiguredPluginTask()
         {
             string sStarted = Path.Combine(m_sRoot, "started");
@@ -167,6 +201,38 @@ namespace BaseCamp.Tests
             Call(oService, "OnStop");
 
             Assert.True(bStarted);
+        }
+
+        [Fact]
+        public void S5_RunsTheAutoloaderWithTheClientsCredentialsAndCountsTheRun()
+        {
+            ClientConfig oClient = AddClient((int)AutoloaderExitCodes.NoUpdatesNeeded);
+
+            RunJob(TimerObjects.Autoloader);
+
+            // The stand-in answers LoginFailed (4) when the credentials did not reach it.
+            Assert.EndsWith("|5|" + oClient.Location + "|user", ReadLog(LogFile.AUTOLOADER_HISTORY_FILE).TrimEnd());
+            Assert.False(File.Exists(Path.Combine(m_sRoot, oClient.ClientName, "PM_Lock")));
+            Assert.True(ReadInfo().LastAutoload > m_dtStart);
+            Assert.Equal("0", File.ReadAllText(Path.Combine(WebData("throttling"), oClient.ClientName)));
+        }
+
+        [Fact]
+        public void S5_ThrottlingDenialSkipsTheAutoloader()
+        {
+            ClientConfig oClient = AddClient(0);
+            BaseCampService.WebServices.Service1 oServer = new BaseCampService.WebServices.Service1();
+            int iMaxRuns;
+            int iCount;
+            oServer.GetMaxSimultaneousRunsForAppName(oClient.ClientName, out iMaxRuns, out iCount);
+            for (int i = 0; i < iMaxRuns; i++)
+                oServer.IncrementCurrentCount(oClient.ClientName);
+
+            RunJob(TimerObjects.Autoloader);
+
+            Assert.EndsWith("|107|" + oClient.Location + "|user", ReadLog(LogFile.AUTOLOADER_HISTORY_FILE).TrimEnd());
+            oServer.GetMaxSimultaneousRunsForAppName(oClient.ClientName, out iMaxRuns, out iCount);
+            Assert.Equal(iMaxRuns, iCount);
         }
 
         [Fact]
@@ -198,6 +264,19 @@ namespace BaseCamp.Tests
             Assert.Equal("Acme", oFound.ClientName);
             Assert.Equal("4.0.3030.10", oFound.Version);
             Assert.True(ReadInfo().LastAutoFind > m_dtStart);
+        }
+
+        [Fact]
+        public void S7_RefusedIntegrationLicenceEndsTheIntegrationJob()
+        {
+            WriteOptions(string.Empty);
+            AddClient(0);
+
+            RunJob(TimerObjects.Integration);
+
+            Assert.Equal(string.Empty, ReadLog("error.log"));
+            Assert.False(Directory.Exists(Path.Combine(m_sAppPath, BaseCampIntegrationFramework.INTEGRATION_DIRECTORY)));
+            Assert.Equal(string.Empty, ReadLog(LogFile.INTEGRATION_HISTORY_FILE));
         }
     }
 
