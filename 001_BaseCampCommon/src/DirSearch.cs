@@ -142,9 +142,10 @@ namespace BaseCampCommon
                             skipDir = true;
                         }
 
-                        // Hidden folders and their subtrees are never searched, nor linked folders: a link
-                        // back to a parent folder would never end the walk.
-                        if ((info.Attributes & FileAttributes.Hidden) != FileAttributes.Hidden && (info.Attributes & FileAttributes.ReparsePoint) == 0 && !skipDir)
+                        // Hidden folders and their subtrees are never searched, nor, where the platform
+                        // separates paths with another character, linked folders: a link back to a parent
+                        // folder (/proc) would never end the walk.
+                        if ((info.Attributes & FileAttributes.Hidden) != FileAttributes.Hidden && (Path.DirectorySeparatorChar == '\\' || (info.Attributes & FileAttributes.ReparsePoint) == 0) && !skipDir)
                         {
                             try
                             {
