@@ -145,10 +145,7 @@ namespace BaseCampService
 
                     // Set the security
                     // Add permissions for the default built in account for users
-                    SecurityIdentifier sid = new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null);
-                    FileSecurity ac = File.GetAccessControl(System.IO.Path.Combine(strPath, "InstallGUID"));
-                    ac.AddAccessRule(new FileSystemAccessRule(sid, FileSystemRights.FullControl, AccessControlType.Allow));
-                    File.SetAccessControl(System.IO.Path.Combine(strPath, "InstallGUID"), ac);
+                    BaseCampCommon.SharedFunctions.SetFileSecurity(System.IO.Path.Combine(strPath, "InstallGUID"));
                 }
                 else
                 {
