@@ -457,7 +457,7 @@ namespace BaseCampService
 
                 // and kill off a few files so that the symstem isnt cluttered if something goes wrong (like the parallel folder not being deleted by the setup program)
                 System.IO.File.Delete(System.IO.Path.Combine(strPath, "CachedAutoloaderFileList.xml"));
-                System.IO.File.Delete(System.IO.Path.Combine(strPath, "Client.config.enc"));
+                System.IO.File.Delete(System.IO.Path.Combine(strPath, ClientConfigList.CONFIG_FILE));
                 System.IO.File.Delete(System.IO.Path.Combine(strPath, "Service.ver"));
                 System.IO.File.Delete(System.IO.Path.Combine(strPath, "Tray.ver"));
                 System.IO.File.Delete(System.IO.Path.Combine(strPath, "InstallGUID"));
