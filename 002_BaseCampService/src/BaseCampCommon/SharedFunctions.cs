@@ -4,6 +4,8 @@ using Microsoft.Win32;
 using System.IO;
 using System.Security.Principal;
 using System.Security.AccessControl;
+using System.Collections.Generic;
+using System.Diagnostics;
 
 namespace BaseCampCommon
 {
@@ -278,6 +280,36 @@ namespace BaseCampCommon
                 return principal.IsInRole(System.Security.Principal.WindowsBuiltInRole.Administrator);
             }
             return false;
+        }
+
+        /// <summary>
+        /// Gets the running processes of a program by its name. Outside Windows a program run by Mono is a
+        /// process of the mono runtime, so there the program is found by the file names in its command line.
+        /// </summary>
+        public static Process[] GetProcessesByName(string ProcessName)
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                return Process.GetProcessesByName(ProcessName);
+
+            List<Process> Found = new List<Process>();
+            foreach (Process Proc in Process.GetProcesses())
+            {
+                try
+                {
+                    foreach (string Arg in File.ReadAllText("/proc/" + Proc.Id + "/cmdline").Split('\0'))
+                    {
+                        if (string.Equals(Arg.Substring(Arg.LastIndexOfAny(new char[] { '/', '\\' }) + 1), ProcessName + ".exe", StringComparison.OrdinalIgnoreCase))
+                        {
+                            Found.Add(Proc);
+                            break;
+                        }
+                    }
+                }
+                catch
+                {
+                }
+            }
+            return Found.ToArray();
         }
 	}
 }

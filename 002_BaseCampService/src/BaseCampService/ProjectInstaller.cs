@@ -339,7 +339,7 @@ namespace BaseCampService
 
             try
             {
-                Process[] traypss = System.Diagnostics.Process.GetProcessesByName("BaseCampTray");
+                Process[] traypss = BaseCampCommon.SharedFunctions.GetProcessesByName("BaseCampTray");
 
                 foreach (Process proc in traypss)
                 {
