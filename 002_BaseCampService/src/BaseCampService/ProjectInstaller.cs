@@ -145,10 +145,7 @@ namespace BaseCampService
 
                     // Set the security
                     // Add permissions for the default built in account for users
-                    SecurityIdentifier sid = new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null);
-                    FileSecurity ac = File.GetAccessControl(System.IO.Path.Combine(strPath, "InstallGUID"));
-                    ac.AddAccessRule(new FileSystemAccessRule(sid, FileSystemRights.FullControl, AccessControlType.Allow));
-                    File.SetAccessControl(System.IO.Path.Combine(strPath, "InstallGUID"), ac);
+                    BaseCampCommon.SharedFunctions.SetFileSecurity(System.IO.Path.Combine(strPath, "InstallGUID"));
                 }
                 else
                 {
@@ -342,7 +339,7 @@ namespace BaseCampService
 
             try
             {
-                Process[] traypss = System.Diagnostics.Process.GetProcessesByName("BaseCampTray");
+                Process[] traypss = BaseCampCommon.SharedFunctions.GetProcessesByName("BaseCampTray");
 
                 foreach (Process proc in traypss)
                 {
@@ -460,7 +457,7 @@ namespace BaseCampService
 
                 // and kill off a few files so that the symstem isnt cluttered if something goes wrong (like the parallel folder not being deleted by the setup program)
                 System.IO.File.Delete(System.IO.Path.Combine(strPath, "CachedAutoloaderFileList.xml"));
-                System.IO.File.Delete(System.IO.Path.Combine(strPath, "Client.config.enc"));
+                System.IO.File.Delete(System.IO.Path.Combine(strPath, ClientConfigList.CONFIG_FILE));
                 System.IO.File.Delete(System.IO.Path.Combine(strPath, "Service.ver"));
                 System.IO.File.Delete(System.IO.Path.Combine(strPath, "Tray.ver"));
                 System.IO.File.Delete(System.IO.Path.Combine(strPath, "InstallGUID"));
