@@ -18,6 +18,8 @@ namespace BaseCamp.Tests
         private readonly string m_sRoot = Path.Combine(Path.GetTempPath(), "bc" + Guid.NewGuid().ToString("N"));
         private readonly string m_sAppPath;
 
+        private readonly Guid m_gInstallGuid = Guid.NewGuid();
+
         public ProjectInstallerTests()
         {
             m_sAppPath = Path.Combine(m_sRoot, "BaseCamp");
@@ -42,6 +44,7 @@ namespace BaseCamp.Tests
             string sKey = Path.Combine(m_sRoot, "registry", "LocalMachine", "software", Determine64Bit.Is64BitOperatingSystem ? "wow6432node" : "", "melvinia", "basecamp");
             Directory.CreateDirectory(sKey);
             File.WriteAllText(Path.Combine(sKey, "values.xml"), "<values>\n<value name=\"IsInstalled\" type=\"string\">1</value>\n"
+                + "<value name=\"InstallGuid\" type=\"string\">" + m_gInstallGuid + "</value>\n"
                 + "<value name=\"WebServicesDevConfigAfterInstall\" type=\"string\">" + sDevConfig + "</value>\n</values>\n");
             return Path.Combine(sKey, "values.xml");
         }
@@ -89,7 +92,7 @@ namespace BaseCamp.Tests
 
             InstallUtil("");
 
-            Assert.True(File.Exists(Path.Combine(m_sAppPath, "InstallGUID")));
+            Assert.Equal(m_gInstallGuid, SharedFunctions.ReadInstallGUID(Path.Combine(m_sAppPath, "InstallGUID")));
             XmlDocument oDevConfig = new XmlDocument();
             oDevConfig.Load(Path.Combine(m_sAppPath, "DevConfig.xml"));
             Assert.Equal(sUrl, oDevConfig.SelectSingleNode("CONFIGURATION/WebServices").InnerText);

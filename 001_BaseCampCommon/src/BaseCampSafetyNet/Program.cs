@@ -36,7 +36,7 @@ namespace BaseCampSafetyNet
                 string xFileList;
                 Service1 xWebService;
 
-                foreach (Process xProc in Process.GetProcessesByName("BaseCampTray"))
+                foreach (Process xProc in SharedFunctions.GetProcessesByName("BaseCampTray"))
                 {
                     xProc.Kill();
                 }

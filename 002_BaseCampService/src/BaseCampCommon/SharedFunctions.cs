@@ -284,7 +284,8 @@ namespace BaseCampCommon
 
         /// <summary>
         /// Gets the running processes of a program by its name. Outside Windows a program run by Mono is a
-        /// process of the mono runtime, so there the program is found by the file names in its command line.
+        /// process of the mono runtime, so there the program is found among the file names in the command line
+        /// of a mono process.
         /// </summary>
         public static Process[] GetProcessesByName(string ProcessName)
         {
@@ -296,7 +297,10 @@ namespace BaseCampCommon
             {
                 try
                 {
-                    foreach (string Arg in File.ReadAllText("/proc/" + Proc.Id + "/cmdline").Split('\0'))
+                    string[] Args = File.ReadAllText("/proc/" + Proc.Id + "/cmdline").Split('\0');
+                    if (!Path.GetFileName(Args[0]).StartsWith("mono"))
+                        continue;
+                    foreach (string Arg in Args)
                     {
                         if (string.Equals(Arg.Substring(Arg.LastIndexOfAny(new char[] { '/', '\\' }) + 1), ProcessName + ".exe", StringComparison.OrdinalIgnoreCase))
                         {

@@ -120,23 +120,8 @@ namespace BaseCampService
                     // convert guid to string
                     string strTemp = guIDInstallGUID.ToString();
 
-                    // Create instance of symetric algorithm
-                    TripleDESCryptoServiceProvider l_TripleDESCryptoServiceProvider = new TripleDESCryptoServiceProvider();
-
-                    // Convert string to char array
-                    char[] l_chrData = strTemp.ToCharArray();
-
-                    // Encrypt char array and them convert \ store as byte array
-                    MemoryStream l_Memory = new MemoryStream();
-                    CryptoStream l_Encryptor = new CryptoStream(l_Memory, l_TripleDESCryptoServiceProvider.CreateEncryptor(m_EncryptionKey, m_EncryptionIV), CryptoStreamMode.Write);
-                    for (int index = 0; index < strTemp.Length; index++)
-                    {
-                        l_Encryptor.WriteByte((byte)(Convert.ToByte(l_chrData[index])));
-                    }
-                    l_Encryptor.FlushFinalBlock();
-                    l_Memory.Flush();
-                    byte[] l_bytData = l_Memory.ToArray();
-                    l_Encryptor.Close();
+                    // Encrypt as SharedFunctions.ReadInstallGUID decrypts, with the product's Encryption
+                    byte[] l_bytData = new Encryption().Encrypt(strTemp);
 
                     // Write byte array using filestream
                     BinaryWriter bwWriter = new BinaryWriter(File.Open(System.IO.Path.Combine(strPath, "InstallGUID"), FileMode.Create));
@@ -150,26 +135,7 @@ namespace BaseCampService
                 else
                 {
                     // Decrypt the contents of the file
-                    BinaryReader brReader = new BinaryReader(File.Open(System.IO.Path.Combine(strPath, "InstallGUID"), FileMode.Open));
-                    byte[] list = brReader.ReadBytes((int)brReader.BaseStream.Length);
-                    brReader.Close();
-
-                    // Decrypt the bytes using TripleDES
-                    // Create instance of symetric algorithm
-                    TripleDESCryptoServiceProvider l_TripleDESCryptoServiceProvider = new TripleDESCryptoServiceProvider();
-
-                    MemoryStream l_Memory = new MemoryStream();
-                    CryptoStream l_Encryptor = new CryptoStream(l_Memory, l_TripleDESCryptoServiceProvider.CreateDecryptor(m_EncryptionKey, m_EncryptionIV), CryptoStreamMode.Write);
-                    for (int index = 0; index < list.Length; index++)
-                    {
-                        l_Encryptor.WriteByte(list[index]);
-                    }
-                    l_Encryptor.FlushFinalBlock();
-                    byte[] l_bytData = l_Memory.ToArray();
-                    l_Memory.Flush();
-                    l_Encryptor.Close();
-
-                    guIDInstallGUID = new Guid(Encoding.UTF8.GetString(l_bytData));
+                    guIDInstallGUID = BaseCampCommon.SharedFunctions.ReadInstallGUID(System.IO.Path.Combine(strPath, "InstallGUID"));
                 }
 
                 try

@@ -9,7 +9,7 @@ namespace BaseCampTray {
     [STAThread]
     static void Main(string[] args) {
       // If more than one BaseCampTray process exists, exit new process.
-      var myProcesses = new List<Process>(Process.GetProcessesByName("BaseCampTray"));
+      var myProcesses = new List<Process>(BaseCampCommon.SharedFunctions.GetProcessesByName("BaseCampTray"));
 
       // The count includes this process, so one means no other instance is running.
       if (myProcesses.Count <= 1) {
