@@ -2,6 +2,8 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Reflection;
 using System.Windows.Forms;
 using BaseCampCommon;
 using BaseCampTray;
@@ -133,6 +135,55 @@ namespace BaseCamp.Tests
             // Newest first; a run without updates shows only with the inactive entries.
             Assert.Equal(new[] { "Acme|bob|Exit code 16 - Autoloader login failed.", "Acme|bob|Exit code 4 - Cache was updated and/or clients installed." }, sClientRows);
             Assert.Equal(new[] { "Acme|bob|Integration Framework Error.  There were problems with one or more scripts." }, sIntegrationRows);
+        }
+
+        [Fact]
+        public void HistoryRepairActsOnTheClientOfTheRowEntered()
+        {
+            ClientConfigList oList = new ClientConfigList();
+            oList.Add(new ClientConfig { Location = "\\srv\\Acme\\ParadigmPlus.exe", ClientName = "Acme", UserName = "alice", Password = "a" });
+            oList.Add(new ClientConfig { Location = "\\srv\\Globex\\ParadigmPlus.exe", ClientName = "Globex", UserName = "bob", Password = "b" });
+            oList.WriteConfig(TrayFolder.Path + "/" + ClientConfigList.CONFIG_FILE);
+            Directory.CreateDirectory(TrayFolder.Path + "/" + LogFile.LOG_DIRECTORY);
+            LogFile oHistory = new LogFile(TrayFolder.Path + "/" + LogFile.LOG_DIRECTORY + "/" + LogFile.AUTOLOADER_HISTORY_FILE);
+            oHistory.Write(AutoloaderExitCodes.Success, oList[1]);
+            oHistory.Write(AutoloaderExitCodes.Success, oList[0]);
+            FieldInfo oSelClient = typeof(FormViewHistory).GetField("m_oSelClient", BindingFlags.NonPublic | BindingFlags.Instance);
+            ClientConfig oOpened = null, oEntered = null;
+            using (Tray oTray = new Tray("", true))
+            {
+                OnShown<FormViewHistory>(delegate(FormViewHistory f)
+                {
+                    DataGridView dgvGrid = Find<DataGridView>(f, "dgvGrid");
+                    oOpened = (ClientConfig)oSelClient.GetValue(f);
+                    dgvGrid.CurrentCell = dgvGrid.Rows[1].Cells["dgvName"];
+                    oEntered = (ClientConfig)oSelClient.GetValue(f);
+                    f.Close();
+                });
+                Click(oTray, "AutoloaderHistory");
+            }
+            Assert.Equal(new[] { "alice", "bob" }, new[] { oOpened?.UserName, oEntered?.UserName });
+        }
+
+        [Fact]
+        public void WriteRemoteErrorReportsToTheWebService()
+        {
+            Guid gInstall = Guid.NewGuid();
+            string sMessage = Guid.NewGuid().ToString();
+            IWebProxy oDefaultProxy = WebRequest.DefaultWebProxy;
+            File.WriteAllBytes(TrayFolder.Path + "/InstallGUID", new Encryption().Encrypt(gInstall.ToString()));
+            WebRequest.DefaultWebProxy = new WebProxy(WebServicesTests.ProxyUrl);
+            try
+            {
+                using (new Tray("", true))
+                    Tray.WriteRemoteError(new InvalidOperationException(sMessage));
+            }
+            finally
+            {
+                WebRequest.DefaultWebProxy = oDefaultProxy;
+            }
+            string sReport = Directory.GetFiles(WebServicesTests.DataFolder + "/errors").Select(File.ReadAllText).Single(s => s.Contains(sMessage));
+            Assert.Contains(gInstall.ToString(), sReport);
         }
 
         private static string[] Rows(Form Form)

@@ -1,9 +1,11 @@
+using System;
 using System.Web.Services;
 
 using BaseCampTray.WebServices;
 using BaseCampCommon;
 using ReturnCodes = BaseCampCommon.ReturnCodes;
 using System.Web;
+using Xceed.Compression;
 
 namespace BaseCampTray
 {
@@ -29,7 +31,30 @@ namespace BaseCampTray
 
         public ReturnCodes WriteErrorRemote(BaseCampError Error, LogFile ErrorLog, string WebServices)
         {
-            return ReturnCodes.Success;
+            ReturnCodes Result = ReturnCodes.NetworkProblems;
+            try
+            {
+                //Convert to xml
+                string sXML = Error.GetSerialization();
+                //Encrypt the XML
+                Encryption Encrypt = new Encryption();
+                byte[] byData = Encrypt.UnicodeEncrypt(sXML);
+                //Compress the data
+                Licenser.LicenseKey = COMPRESSION_LICENSE;
+                byte[] Output = QuickCompression.Compress(byData, CompressionMethod.Deflated, CompressionLevel.Highest);
+                //Convert to base64
+                sXML = System.Convert.ToBase64String(Output);
+                //Write the data
+                Service1 Webservice = new Service1();
+                Webservice.Url = WebServices;
+                Result = (ReturnCodes)Webservice.WriteErrorRemote(sXML);
+            }
+            catch (Exception ex)
+            {
+                //Not reported remotely again: that would loop.
+                ErrorLog.Write(ex.Message, ex.Source, ex.StackTrace);
+            }
+            return Result;
         }
 
         #region CONSTANTS

@@ -323,9 +323,8 @@ namespace BaseCampTray
 
                 if (dgvGrid.RowCount > 0)
                 {
-                    // The handler reads neither sender nor e, so nulls are accepted. This sets
-                    // m_oSelClient and the Repair button for whichever row is selected once
-                    // loading ends.
+                    // With e null the handler reads the selected row, so this sets m_oSelClient
+                    // and the Repair button for whichever row is selected once loading ends.
                     dgvGrid_RowEnter(null, null);
                 }
             }
@@ -484,11 +483,14 @@ namespace BaseCampTray
         {
             try
             {
-                if (dgvGrid.SelectedRows.Count > 0)
+                if (e != null || dgvGrid.SelectedRows.Count > 0)
                 {
+                    // The grid raises RowEnter before the entered row becomes selected, so its
+                    // row is e's; the loaders pass null for the row selected once loading ends.
                     // The Name cell is always set by both loaders before this can run. A null
                     // value would throw and only be logged.
-                    string s = dgvGrid.SelectedRows[0].Cells[dgvName.Index].Value.ToString();
+                    DataGridViewRow oRow = (e != null) ? dgvGrid.Rows[e.RowIndex] : dgvGrid.SelectedRows[0];
+                    string s = oRow.Cells[dgvName.Index].Value.ToString();
                     bool bClient = false;
                     // In integration mode there is no client list, so this returns before touching
                     // the hidden Repair button.

@@ -22,6 +22,14 @@ namespace BaseCampTray.WebServices {
             object[] results = this.Invoke("IsAlive", new object[0]);
             return ((ReturnCodes)(results[0]));
         }
+        
+        /// <remarks/>
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://tempuri.org/WriteErrorRemote", RequestNamespace="http://tempuri.org/", ResponseNamespace="http://tempuri.org/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        public ReturnCodes WriteErrorRemote(string sXML) {
+            object[] results = this.Invoke("WriteErrorRemote", new object[] {
+                        sXML});
+            return ((ReturnCodes)(results[0]));
+        }
     }
     
     /// <remarks/>
