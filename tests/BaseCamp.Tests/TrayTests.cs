@@ -156,6 +156,9 @@ namespace BaseCamp.Tests
                 {
                     DataGridView dgvGrid = Find<DataGridView>(f, "dgvGrid");
                     oOpened = (ClientConfig)oSelClient.GetValue(f);
+                    CheckBox cbShowInactive = Find<CheckBox>(f, "cbShowInactive");
+                    cbShowInactive.Checked = true;
+                    cbShowInactive.Checked = false;
                     dgvGrid.CurrentCell = dgvGrid.Rows[1].Cells["dgvName"];
                     oEntered = (ClientConfig)oSelClient.GetValue(f);
                     f.Close();
@@ -163,6 +166,8 @@ namespace BaseCamp.Tests
                 Click(oTray, "AutoloaderHistory");
             }
             Assert.Equal(new[] { "alice", "bob" }, new[] { oOpened?.UserName, oEntered?.UserName });
+            string sErrorLog = TrayFolder.Path + "/TrayLogs/error.log";
+            Assert.Equal("", File.Exists(sErrorLog) ? File.ReadAllText(sErrorLog) : "");
         }
 
         [Fact]

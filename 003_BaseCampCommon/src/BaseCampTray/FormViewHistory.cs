@@ -487,9 +487,10 @@ namespace BaseCampTray
                 {
                     // The grid raises RowEnter before the entered row becomes selected, so its
                     // row is e's; the loaders pass null for the row selected once loading ends.
-                    // The Name cell is always set by both loaders before this can run. A null
-                    // value would throw and only be logged.
+                    // A row a loader has just added is entered before its Name cell is set; that
+                    // changes nothing, as the loaders' closing call follows.
                     DataGridViewRow oRow = (e != null) ? dgvGrid.Rows[e.RowIndex] : dgvGrid.SelectedRows[0];
+                    if (oRow.Cells[dgvName.Index].Value == null) return;
                     string s = oRow.Cells[dgvName.Index].Value.ToString();
                     bool bClient = false;
                     // In integration mode there is no client list, so this returns before touching
