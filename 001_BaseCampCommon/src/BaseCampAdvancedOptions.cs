@@ -185,9 +185,8 @@ namespace BaseCampCommon
             {
                 StreamReader sr;
                 StringBuilder sb;
-                // FileMode.Open takes the default read/write access. The file must be writable by
-                // this process, or File.Open throws even though the method only reads.
-                sr = new StreamReader(File.Open(path, FileMode.Open));
+                // Opened for reading only, so a file that this process may not write still reads.
+                sr = new StreamReader(File.Open(path, FileMode.Open, FileAccess.Read, FileShare.Read));
                 sb = new StringBuilder(sr.ReadToEnd());
                 sr.Close();
                 sr.Dispose();
@@ -264,7 +263,7 @@ namespace BaseCampCommon
             {
                 StreamReader sr;
                 StringBuilder sb;
-                sr = new StreamReader(File.Open(path, FileMode.Open));
+                sr = new StreamReader(File.Open(path, FileMode.Open, FileAccess.Read, FileShare.Read));
                 sb = new StringBuilder(sr.ReadToEnd());
                 sr.Close();
                 sr.Dispose();

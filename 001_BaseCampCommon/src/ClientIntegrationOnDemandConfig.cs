@@ -99,7 +99,7 @@ namespace BaseCampCommon
             // A missing or empty file leaves the current property values unchanged.
             if (File.Exists(Path))
             {
-                BinaryReader oReader = new BinaryReader(File.Open(Path, FileMode.Open));
+                BinaryReader oReader = new BinaryReader(File.Open(Path, FileMode.Open, FileAccess.Read, FileShare.Read));
                 // The length is cast to int, so files over 2 GB are not supported.
                 byte[] Data = oReader.ReadBytes((int)oReader.BaseStream.Length);
                 oReader.Close();

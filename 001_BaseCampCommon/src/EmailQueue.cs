@@ -75,8 +75,7 @@ namespace BaseCampCommon
             }
             catch (Exception e)
             {
-                // Any failure, including an unreadable queue file, ends this pass; the remaining
-                // messages wait for the next call.
+                // Any other failure ends this pass; the remaining messages wait for the next call.
                 m_oEmailErrorLog.Write(e);
             }
             finally
@@ -103,10 +102,9 @@ namespace BaseCampCommon
 
                     if (!Directory.Exists(sQueueDir))
                     {
+                        // The folder keeps the install folder's permissions: Users get no rights
+                        // to change the messages that the service sends.
                         Directory.CreateDirectory(sQueueDir);
-                        // Permissions are set only when the folder is first created, not on every
-                        // write.
-                        SharedFunctions.SetDirSecurity(sQueueDir);
                     }
 
                     if (File.Exists(sFile))
@@ -138,25 +136,35 @@ namespace BaseCampCommon
         }
 
         /// <summary>
-        /// The lock is taken inside an iterator, so it stays held across each yield until
-        /// enumeration ends. The file list is captured once up front, so messages re-queued during
-        /// the loop are not seen again in this pass.
+        /// The lock is taken for each file read only, not across a yield, so queuing is not held up
+        /// while messages are sent. The file list is captured once up front, so messages re-queued
+        /// during the loop are not seen again in this pass. A file that can't be read or loaded is
+        /// logged and deleted, so it does not stop the messages behind it.
         /// </summary>
         private IEnumerable<EmailData> GetNextMessageFromQueue()
         {
-            lock (m_oLocker)
+            string sQueueDir = Path.Combine(m_sAppPath, EmailQueue.m_cEmailQueueDirectory);
+            if (Directory.Exists(sQueueDir))
             {
-                string sQueueDir = Path.Combine(m_sAppPath, EmailQueue.m_cEmailQueueDirectory);
-                if (Directory.Exists(sQueueDir))
+                string[] oFiles = Directory.GetFiles(sQueueDir, "*.xml");
+                foreach (string sFile in oFiles)
                 {
-                    string[] oFiles = Directory.GetFiles(sQueueDir, "*.xml");
-                    foreach (string sFile in oFiles)
+                    EmailData oData = new EmailData();
+                    lock (m_oLocker)
                     {
-                        string oContents = File.ReadAllText(sFile);
-                        EmailData oData = new EmailData();
-                        oData.LoadSerialization(oContents);
-                        yield return oData;
+                        try
+                        {
+                            string oContents = File.ReadAllText(sFile);
+                            oData.LoadSerialization(oContents);
+                        }
+                        catch (Exception e)
+                        {
+                            m_oEmailErrorLog.Write(e);
+                            File.Delete(sFile);
+                            continue;
+                        }
                     }
+                    yield return oData;
                 }
             }
         }

@@ -59,7 +59,7 @@ namespace BaseCampCommon
             if (File.Exists(Path))
             {
                 BinaryReader br;
-                br = new BinaryReader(File.Open(Path, FileMode.Open));
+                br = new BinaryReader(File.Open(Path, FileMode.Open, FileAccess.Read, FileShare.Read));
 
                 // The cast to int limits this to files under 2 GB.
                 Byte[] bEnc = br.ReadBytes((int)br.BaseStream.Length);

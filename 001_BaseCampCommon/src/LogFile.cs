@@ -100,6 +100,11 @@ namespace BaseCampCommon
                 m_oTW.Dispose();
             }
             catch { }
+            finally
+            {
+                // Released even when the mail or a write throws, so later writes can open the file.
+                if (m_oTW != null) m_oTW.Dispose();
+            }
         }
 
         public void Write(Exception Error)

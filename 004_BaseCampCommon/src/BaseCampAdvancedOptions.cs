@@ -181,7 +181,7 @@ namespace BaseCampCommon
             List<string> list = new List<string>();
             if (File.Exists(path))
             {
-                StreamReader sr = new StreamReader(File.Open(path, FileMode.Open));
+                StreamReader sr = new StreamReader(File.Open(path, FileMode.Open, FileAccess.Read, FileShare.Read));
                 StringBuilder xml = new StringBuilder(sr.ReadToEnd());
                 sr.Close();
                 sr.Dispose();
@@ -238,7 +238,7 @@ namespace BaseCampCommon
         {
             if (File.Exists(path))
             {
-                StreamReader sr = new StreamReader(File.Open(path, FileMode.Open));
+                StreamReader sr = new StreamReader(File.Open(path, FileMode.Open, FileAccess.Read, FileShare.Read));
                 StringBuilder xml = new StringBuilder(sr.ReadToEnd());
                 sr.Close();
                 sr.Dispose();

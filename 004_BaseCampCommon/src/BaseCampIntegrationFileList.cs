@@ -64,7 +64,7 @@ namespace BaseCampCommon
         {
             if (File.Exists(Path))
             {
-                BinaryReader brRDR = new BinaryReader(File.Open(Path, FileMode.Open));
+                BinaryReader brRDR = new BinaryReader(File.Open(Path, FileMode.Open, FileAccess.Read, FileShare.Read));
 
                 // The cast to int limits the file to 2 GB.
                 byte[] Data = brRDR.ReadBytes((int)brRDR.BaseStream.Length);

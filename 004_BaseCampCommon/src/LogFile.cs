@@ -126,13 +126,19 @@ namespace BaseCampCommon
                     }
                 }
 
-                // If anything before this throws, the writer is not closed, and the empty catch
-                // hides the error, so the file can stay locked.
                 this.m_oTW.Close();
                 this.m_oTW.Dispose();
             }
             catch
             {
+            }
+            finally
+            {
+                // Released even when the mail or a write throws, so later writes can open the file.
+                if (this.m_oTW != null)
+                {
+                    this.m_oTW.Dispose();
+                }
             }
         }
 

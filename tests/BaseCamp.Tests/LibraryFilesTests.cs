@@ -1,6 +1,9 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Text;
+using System.Threading;
+using System.Xml;
 using BaseCampCommon;
 using Xunit;
 
@@ -74,6 +77,77 @@ namespace BaseCamp.Tests
             Assert.False(oInfoRead.EnableMessages);
             Assert.Equal(oInfo.LastAutoload, oInfoRead.LastAutoload);
             Assert.True(oInfoRead.FenevisionExists);
+        }
+
+        /// <summary>
+        /// The loaders only read, so a file that another program is reading still loads.
+        /// </summary>
+        [Fact]
+        public void FilesHeldOpenByAnotherReaderStillLoad()
+        {
+            LogFile oLog = new LogFile(Path.Combine(m_sFolder, "error.log"));
+            Guid gInstall = Guid.NewGuid();
+            string sGuidPath = Path.Combine(m_sFolder, "InstallGUID");
+            File.WriteAllBytes(sGuidPath, new Encryption().Encrypt(gInstall.ToString()));
+            string sReportPath = Path.Combine(m_sFolder, "report");
+            File.WriteAllBytes(sReportPath, new Encryption().Encrypt("<ErrorInformation><InstallGuid>" + gInstall + "</InstallGuid><GeneralErrorInformation>"
+                + new GeneralErrorInformation().GetSerialization() + "</GeneralErrorInformation><ExceptionErrorInformations>" + new ExceptionErrorInformationList().GetSerialization()
+                + "</ExceptionErrorInformations><EnvironmentErrorInformation>" + new EnvironmentErrorInformation().GetSerialization() + "</EnvironmentErrorInformation></ErrorInformation>"));
+            string sOptionsPath = Path.Combine(m_sFolder, "BaseCampAdvancedOptions.xml");
+            BaseCampAdvancedOptions oOptions = new BaseCampAdvancedOptions();
+            oOptions.EmailAddressesToSendError.Add("ops@site.example");
+            oOptions.WriteConfig(sOptionsPath, oLog);
+            string sOnDemandPath = Path.Combine(m_sFolder, ClientIntegrationOnDemandConfig.CONFIG_FILE);
+            new ClientIntegrationOnDemandConfig("Acme", "\\srv\\Integration").WriteConfig(sOnDemandPath);
+            string sFilesPath = Path.Combine(m_sFolder, BaseCampIntegrationFileList.CONFIG_FILE);
+            BaseCampIntegrationFileList oFiles = new BaseCampIntegrationFileList();
+            oFiles.Add(new BaseCampIntegrationFile());
+            oFiles[0].FileName = "Integration.dll";
+            oFiles.WriteConfig(sFilesPath);
+
+            using (File.OpenRead(sGuidPath))
+            using (File.OpenRead(sReportPath))
+            using (File.OpenRead(sOptionsPath))
+            using (File.OpenRead(sOnDemandPath))
+            using (File.OpenRead(sFilesPath))
+            {
+                Assert.Equal(gInstall, SharedFunctions.ReadInstallGUID(sGuidPath));
+                ErrorInformation oReport = new ErrorInformation();
+                oReport.LoadFromFile(sReportPath);
+                Assert.Equal(gInstall, oReport.InstallGuid);
+                Assert.Equal(new[] { "ops@site.example" }, BaseCampAdvancedOptions.GetEmailAddressesToSendError(sOptionsPath, oLog));
+                BaseCampAdvancedOptions oRead = new BaseCampAdvancedOptions();
+                Assert.True(oRead.LoadFromConfig(sOptionsPath, oLog));
+                ClientIntegrationOnDemandConfig oOnDemand = new ClientIntegrationOnDemandConfig();
+                oOnDemand.LoadFromConfig(sOnDemandPath);
+                Assert.Equal("Acme", oOnDemand.ClientName);
+                BaseCampIntegrationFileList oFilesRead = new BaseCampIntegrationFileList();
+                oFilesRead.LoadFromConfig(sFilesPath);
+                Assert.Equal("Integration.dll", Assert.Single(oFilesRead).FileName);
+            }
+        }
+
+        [Fact]
+        public void InstalledAppSizeReadsBackUnderAnotherCulture()
+        {
+            CultureInfo oCulture = Thread.CurrentThread.CurrentCulture;
+            InstalledParadigmApp oApp = new InstalledParadigmApp();
+            oApp.SizeMB = 2.5;
+            StringBuilder sb = new StringBuilder();
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                using (XmlWriter oWriter = XmlWriter.Create(sb))
+                    oApp.GetSerialization(oWriter);
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+                InstalledParadigmApp oRead = new InstalledParadigmApp();
+                oRead.LoadSerialization(sb.ToString());
+                Assert.Equal(2.5, oRead.SizeMB);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = oCulture;
+            }
         }
 
         [Fact]

@@ -130,7 +130,7 @@ namespace BaseCamp.Tests
 
         #endregion
 
-        private const string ONLY_EMAIL_QUEUE_AT_ONCE = "<StartupDelayMinutes>0</StartupDelayMinutes><DisableAutoloaderProcess>True</DisableAutoloaderProcess>"
+        internal const string ONLY_EMAIL_QUEUE_AT_ONCE = "<StartupDelayMinutes>0</StartupDelayMinutes><DisableAutoloaderProcess>True</DisableAutoloaderProcess>"
             + "<DisableAutoFindProcess>True</DisableAutoFindProcess><DisablePerformanceProcess>True</DisablePerformanceProcess><DisableIntegrationProcess>True</DisableIntegrationProcess>";
 
         [Fact]
@@ -165,6 +165,8 @@ namespace BaseCamp.Tests
         {
             string sSubject = "Basecamp Error Occurred " + Guid.NewGuid();
             EmailQueue.AddMessageToQueue(m_sAppPath, new EmailData("ops@customer.example", "donotreply@vendor.example", sSubject, "body"));
+            // A file cut short by a crash does not hold up the mail behind it.
+            File.WriteAllText(Path.Combine(m_sAppPath, "EmailQueue", Guid.NewGuid() + ".xml"), "<EmailData><ID>");
 
             RunJob(TimerObjects.EmailQueue);
 
@@ -181,12 +183,30 @@ namespace BaseCamp.Tests
             Directory.CreateDirectory(sUserDir);
             string sFile = Path.Combine(sUserDir, "AutoloaderPerformanceData_" + DateTime.Now.AddDays(-1).ToString("MMddyyyy"));
             File.WriteAllBytes(sFile, new Encryption().Encrypt(new AutoloaderPerformanceData().GetSerialization()));
+            // An error report under a folder that is not a user guid is skipped, not the whole run.
+            Directory.CreateDirectory(Path.Combine(m_sRoot, oClient.ClientName, "BaseCampFiles", "Shared", "Errors"));
+            File.WriteAllText(Path.Combine(m_sRoot, oClient.ClientName, "BaseCampFiles", "Shared", "Errors", "report"), string.Empty);
 
             RunJob(TimerObjects.PerformanceData);
 
             Assert.False(File.Exists(sFile));
             Assert.True(ReadInfo().LastPerformanceDataSend > m_dtStart);
             Assert.Contains(Directory.GetFiles(WebData("performance")), sStored => File.ReadAllText(sStored).Contains(gUser.ToString()));
+        }
+
+        [Fact]
+        public void S3_WebServicesDownKeepsThePerformanceDataForTheNextRun()
+        {
+            File.WriteAllText(Path.Combine(m_sAppPath, "DevConfig.xml"), "<CONFIGURATION><WebServices>http://127.0.0.1:9/BaseCampWebServices/BaseCampServices.asmx</WebServices></CONFIGURATION>");
+            ClientConfig oClient = AddClient(0);
+            string sUserDir = Path.Combine(m_sRoot, oClient.ClientName, "BaseCampFiles", Guid.NewGuid().ToString());
+            Directory.CreateDirectory(sUserDir);
+            string sFile = Path.Combine(sUserDir, "AutoloaderPerformanceData_" + DateTime.Now.AddDays(-1).ToString("MMddyyyy"));
+            File.WriteAllBytes(sFile, new Encryption().Encrypt(new AutoloaderPerformanceData().GetSerialization()));
+
+            RunJob(TimerObjects.PerformanceData);
+
+            Assert.True(File.Exists(sFile));
         }
 
         [Fact]

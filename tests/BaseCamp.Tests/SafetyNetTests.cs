@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Threading;
 using Xunit;
 
 namespace BaseCamp.Tests
@@ -43,6 +44,45 @@ namespace BaseCamp.Tests
             Assert.Equal("new", File.ReadAllText(Path.Combine(sInstall, sChanged)));
             Assert.Equal(File.ReadAllBytes(Path.Combine(sBin, "BaseCampSafetyNet.exe")), File.ReadAllBytes(Path.Combine(sInstall, "BaseCampSafetyNet.exe")));
             Assert.False(File.Exists(Path.Combine(Path.GetTempPath(), sOutside)));
+            Directory.Delete(sInstall, true);
+        }
+
+        /// <summary>
+        /// A served file that can't be written (a folder holds its name) ends the update, and the service is
+        /// started all the same.
+        /// </summary>
+        [Fact]
+        public void RepairThatFailsToWriteAFileStillStartsTheService()
+        {
+            string sInstall = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            string sServed = Path.Combine(WebServicesTests.DataFolder, "files");
+            string sBlocked = Guid.NewGuid().ToString();
+
+            Directory.CreateDirectory(Path.Combine(sInstall, sBlocked));
+            Directory.CreateDirectory(sServed);
+            foreach (string sFile in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "BaseCamp")))
+                File.Copy(sFile, Path.Combine(sInstall, Path.GetFileName(sFile)));
+            File.WriteAllText(Path.Combine(sServed, sBlocked), "new");
+            File.WriteAllText(Path.Combine(sInstall, "BaseCampAdvancedOptions.xml"), "<ClientAdvancedConfig>" + MainServiceTests.ONLY_EMAIL_QUEUE_AT_ONCE + "</ClientAdvancedConfig>");
+
+            ProcessStartInfo oStartInfo = new ProcessStartInfo("mono", @"'.\BaseCampSafetyNet.exe'");
+            oStartInfo.UseShellExecute = false;
+            oStartInfo.WorkingDirectory = sInstall;
+            oStartInfo.EnvironmentVariables["MONO_IOMAP"] = "all";
+            oStartInfo.EnvironmentVariables["http_proxy"] = WebServicesTests.ProxyUrl;
+            using (Process oSafetyNet = Process.Start(oStartInfo))
+            {
+                Assert.True(oSafetyNet.WaitForExit(60000));
+            }
+
+            // The running service works its e-mail queue at once.
+            string sQueueLog = Path.Combine(sInstall, "ServiceLogs", "emailqueue.log");
+            bool bRunning = SpinWait.SpinUntil(() => File.Exists(sQueueLog) && File.ReadAllText(sQueueLog).Contains("End - ProcessQueue"), 30000);
+            File.Delete(Path.Combine(sServed, sBlocked));
+            Assert.True(bRunning);
+            string sLock = Path.Combine(sInstall, "BaseCampService.lock");
+            Process.Start("kill", "-TERM " + File.ReadAllText(sLock).Trim()).WaitForExit();
+            Assert.True(SpinWait.SpinUntil(() => !File.Exists(sLock), 30000));
             Directory.Delete(sInstall, true);
         }
     }

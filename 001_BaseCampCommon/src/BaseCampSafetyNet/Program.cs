@@ -92,8 +92,22 @@ namespace BaseCampSafetyNet
                 xBaseCampService.WaitForStatus(ServiceControllerStatus.Running, xTimeout);
 
             }
-            catch
+            catch (Exception xException)
             {
+                Console.Error.WriteLine(xException.Message);
+
+                //start the service again, so a failed update does not leave it stopped
+                try
+                {
+                    ServiceController xBaseCampService = new ServiceController("Northwind Base Camp");
+                    if (xBaseCampService.Status != ServiceControllerStatus.Running)
+                    {
+                        xBaseCampService.Start();
+                    }
+                }
+                catch
+                {
+                }
             }
 
         }

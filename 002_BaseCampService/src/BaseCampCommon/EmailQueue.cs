@@ -103,8 +103,8 @@ namespace BaseCampCommon
 
                     if (!Directory.Exists(directoryPath))
                     {
+                        //keeps the install folder's permissions, so Users can't change queued messages
                         Directory.CreateDirectory(directoryPath);
-                        SharedFunctions.SetDirSecurity(directoryPath);
                     }
 
                     if (File.Exists(filePath))
@@ -138,21 +138,31 @@ namespace BaseCampCommon
 
         private IEnumerable<EmailData> GetNextMessageFromQueue()
         {
-            lock (m_oLocker)
+            string directoryPath = Path.Combine(m_sAppPath, m_cEmailQueueDirectory);
+            if (Directory.Exists(directoryPath))
             {
-                string directoryPath = Path.Combine(m_sAppPath, m_cEmailQueueDirectory);
-                if (Directory.Exists(directoryPath))
+                string[] files = Directory.GetFiles(directoryPath, "*.xml");
+                foreach (string file in files)
                 {
-                    string[] files = Directory.GetFiles(directoryPath, "*.xml");
-                    foreach (string file in files)
+                    EmailData message = new EmailData();
+
+                    //lock each read only, and drop a file that can't be read so the rest are sent
+                    lock (m_oLocker)
                     {
-                        string data = File.ReadAllText(file);
-
-                        EmailData message = new EmailData();
-                        message.LoadSerialization(data);
-
-                        yield return message;
+                        try
+                        {
+                            string data = File.ReadAllText(file);
+                            message.LoadSerialization(data);
+                        }
+                        catch (Exception ex)
+                        {
+                            m_oEmailErrorLog.Write(ex);
+                            File.Delete(file);
+                            continue;
+                        }
                     }
+
+                    yield return message;
                 }
             }
         } 

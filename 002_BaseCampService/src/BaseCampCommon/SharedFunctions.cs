@@ -142,7 +142,7 @@ namespace BaseCampCommon
 			Guid Ret = Guid.Empty;
 			try
             {
-				BinaryReader BR = new BinaryReader(File.Open(FilePath, FileMode.Open));
+				BinaryReader BR = new BinaryReader(File.Open(FilePath, FileMode.Open, FileAccess.Read, FileShare.Read));
 				byte[] FileContent = BR.ReadBytes((int)BR.BaseStream.Length);
 				BR.Close();
 				

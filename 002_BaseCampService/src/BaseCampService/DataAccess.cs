@@ -51,6 +51,7 @@ namespace BaseCampService
       }
       catch (Exception ex)
       {
+        Result = ReturnCodes.NetworkProblems;
         try
         {
           string sXML = LoadCachedAutoloaderFileList(ErrorLog,InstallGuid,WebServiceURL);
@@ -103,6 +104,7 @@ namespace BaseCampService
       }
       catch (Exception ex)
       {
+        Result = ReturnCodes.NetworkProblems;
         ErrorLog.Write(ex.Message, ex.Source, ex.StackTrace);
         WriteRemoteError(ex, false, InstallGuid, ErrorLog,WebServiceURL);
       }
@@ -166,6 +168,7 @@ namespace BaseCampService
       }
       catch (Exception ex)
       {
+        Result = ReturnCodes.NetworkProblems;
         ErrorLog.Write(ex);
         WriteRemoteError(ex, false, InstallGuid, ErrorLog, WebServiceURL);
       }

@@ -37,9 +37,9 @@ namespace BaseCampService
 
         private bool DoesPerformanceDataExist(PerformanceDataCheck oDataCheck)
         {
-            // Starts as true, so if the lookup throws, the data counts as already stored. The
-            // caller then skips loading the file and queues it for deletion.
-            bool blnReturn = true;
+            // Starts as false, so if the lookup fails, the data is loaded and sent again rather
+            // than deleted unsent.
+            bool blnReturn = false;
 
 
             try
@@ -677,8 +677,8 @@ namespace BaseCampService
                 }
             }
 
-            // Error reports are read outside the per-file try, so any exception here, such as a
-            // non-Guid directory name, leaves this method and is caught in SendData.
+            // Like a data file, an error report that fails to load, or sits under a non-Guid
+            // directory name, is logged and skipped.
             string errorsPath = Path.Combine(subDirectory.FullName, "Errors");
             if (Directory.Exists(errorsPath))
             {
@@ -686,16 +686,23 @@ namespace BaseCampService
 
                 foreach (string filePath in filePaths)
                 {
-                    ErrorInformation errorInformation = new ErrorInformation();
-                    errorInformation.LoadFromFile(filePath);
-                    errorInformation.InstallGuid = this.m_gInstallGuid;
-                    errorInformation.ParadigmGuid = paradigmGuid;
-                    errorInformation.UserID = new Guid(subDirectory.Name);
-                    errorList.Add(errorInformation);
-                    // Each report is queued for deletion as soon as it is read. It does not wait
-                    // for WriteApplicationErrorRemote to run.
-                    filesProcessed.Add(filePath, null);
-
+                    try
+                    {
+                        ErrorInformation errorInformation = new ErrorInformation();
+                        errorInformation.LoadFromFile(filePath);
+                        errorInformation.InstallGuid = this.m_gInstallGuid;
+                        errorInformation.ParadigmGuid = paradigmGuid;
+                        errorInformation.UserID = new Guid(subDirectory.Name);
+                        errorList.Add(errorInformation);
+                        // Each report is queued for deletion as soon as it is read. It does not wait
+                        // for WriteApplicationErrorRemote to run.
+                        filesProcessed.Add(filePath, null);
+                    }
+                    catch (Exception ex)
+                    {
+                        m_oErrorLog.Write(ex.Message, ex.Source, ex.StackTrace);
+                        MainService.WriteRemoteError(ex);
+                    }
                 }
             }
         }
@@ -715,7 +722,7 @@ namespace BaseCampService
             }
         }
 
-        public void UploadPerformanceData(PerformanceDataList performanceData, bool updateLastPerformanceDataSend)
+        public ReturnCodes UploadPerformanceData(PerformanceDataList performanceData, bool updateLastPerformanceDataSend)
         {
             ReturnCodes oReturnCode = DataAccess.SendPerformanceData(performanceData, this.m_oErrorLog, this.m_sWebServices, this.m_gInstallGuid);
 
@@ -729,6 +736,8 @@ namespace BaseCampService
                 m_oBCInfo.LastPerformanceDataSend = DateTime.Now;
                 m_oBCInfo.WriteConfig(m_sAppPath + @"\BaseCampInfo.enc");
             }
+
+            return oReturnCode;
         }
         
         private void SendData()
@@ -786,12 +795,14 @@ namespace BaseCampService
                 if (performanceData.Count > 0 || DateTime.Compare(this.m_oBCInfo.LastPerformanceDataSend, DateTime.Now.AddHours(-24)) < 0)
                 {
                     this.PopulateMachineInfo(performanceData);
-                    this.UploadPerformanceData(performanceData, true);
+                    if (this.UploadPerformanceData(performanceData, true) != ReturnCodes.Success)
+                    {
+                        return;
+                    }
                 }
 
-                // This runs only if nothing above threw. An exception skips deletion, and the
-                // files stay in place for the next run. The return code from the upload is not
-                // checked here.
+                // This runs only if nothing above threw and the upload, if any, succeeded.
+                // Otherwise the files stay in place for the next run.
                 foreach (string sFilePath in filesProcessed.Keys)
                 {
                     if (File.Exists(sFilePath))

@@ -163,7 +163,7 @@ namespace BaseCampCommon
     {
       if (File.Exists(Path) == true)
       {
-        BinaryReader oReader = new BinaryReader(File.Open(Path, FileMode.Open));
+        BinaryReader oReader = new BinaryReader(File.Open(Path, FileMode.Open, FileAccess.Read, FileShare.Read));
         byte[] a_oEncryptedData = oReader.ReadBytes((int)oReader.BaseStream.Length);
         oReader.Close();
 

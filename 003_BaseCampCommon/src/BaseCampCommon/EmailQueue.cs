@@ -81,8 +81,8 @@ namespace BaseCampCommon
                     string sMessageFilePath = Path.Combine(sQueuePath, data.ID + ".xml");
                     if (!Directory.Exists(sQueuePath))
                     {
+                        // Keeps the install folder's permissions, so Users can't change queued messages.
                         Directory.CreateDirectory(sQueuePath);
-                        SharedFunctions.SetDirSecurity(sQueuePath);
                     }
                     if(File.Exists(sMessageFilePath))
                         File.Delete(sMessageFilePath);
@@ -113,19 +113,29 @@ namespace BaseCampCommon
 
         private IEnumerable<EmailData> GetNextMessageFromQueue()
         {
-            lock (m_oLocker)
+            string sQueuePath = Path.Combine(m_sAppPath, m_cEmailQueueDirectory);
+            if (Directory.Exists(sQueuePath))
             {
-                string sQueuePath = Path.Combine(m_sAppPath, m_cEmailQueueDirectory);
-                if (Directory.Exists(sQueuePath))
+                string[] arrMessages = Directory.GetFiles(sQueuePath, "*.xml");
+                foreach (string sMessageFilePath in arrMessages)
                 {
-                    string[] arrMessages = Directory.GetFiles(sQueuePath, "*.xml");
-                    foreach (string sMessageFilePath in arrMessages)
+                    EmailData oData = new EmailData();
+                    // Locked for each read only; a file that can't be read is dropped so the rest are sent.
+                    lock (m_oLocker)
                     {
-                        string sSerializedMessage = File.ReadAllText(sMessageFilePath);
-                        EmailData oData = new EmailData();
-                        oData.LoadSerialization(sSerializedMessage);
-                        yield return oData;
+                        try
+                        {
+                            string sSerializedMessage = File.ReadAllText(sMessageFilePath);
+                            oData.LoadSerialization(sSerializedMessage);
+                        }
+                        catch (Exception exc)
+                        {
+                            m_oEmailErrorLog.Write(exc);
+                            File.Delete(sMessageFilePath);
+                            continue;
+                        }
                     }
+                    yield return oData;
                 }
             }
         }

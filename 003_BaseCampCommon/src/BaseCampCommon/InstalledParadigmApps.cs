@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 
 namespace BaseCampCommon
@@ -105,10 +106,9 @@ namespace BaseCampCommon
 			}
 
 			oWriter.WriteStartElement("SizeMB");
-			// Both this write and the parse in the loader use the current culture. A value of 2.5
-			// is written as "2,5" under a comma-decimal culture and reads back only under a
-			// culture with the same separator.
-			oWriter.WriteString(SizeMB.ToString());
+			// Both this write and the parse in the loader use the invariant culture, so 2.5 reads
+			// back as 2.5 whatever the cultures of the writer and the reader.
+			oWriter.WriteString(SizeMB.ToString(CultureInfo.InvariantCulture));
 			oWriter.WriteEndElement();
 
 			oWriter.WriteEndElement();
@@ -155,7 +155,7 @@ namespace BaseCampCommon
 
 			childNode = node.SelectSingleNode("SizeMB");
 			if (childNode != null)
-				SizeMB = double.Parse(childNode.InnerText);
+				SizeMB = double.Parse(childNode.InnerText, CultureInfo.InvariantCulture);
 		}
 		
 		#endregion Methods

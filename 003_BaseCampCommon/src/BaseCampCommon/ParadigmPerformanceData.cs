@@ -81,7 +81,7 @@ namespace BaseCampCommon
 			if (File.Exists(Path))
 			{
 				// Read the encrypted serialization from the file.
-				BinaryReader oReader = new BinaryReader(File.Open(Path, FileMode.Open));
+				BinaryReader oReader = new BinaryReader(File.Open(Path, FileMode.Open, FileAccess.Read, FileShare.Read));
 				// The length is cast to Int32, so the whole file is read into memory in one call.
 				// This limits it to files under 2 GB.
 				byte[] fromFile = oReader.ReadBytes((Int32)oReader.BaseStream.Length);

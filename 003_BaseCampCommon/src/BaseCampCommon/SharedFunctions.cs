@@ -109,7 +109,7 @@ namespace BaseCampCommon
             Guid result = Guid.Empty;
             try
             {
-                BinaryReader br = new BinaryReader(File.Open(FilePath, FileMode.Open));
+                BinaryReader br = new BinaryReader(File.Open(FilePath, FileMode.Open, FileAccess.Read, FileShare.Read));
                 byte[] buf = br.ReadBytes((int)br.BaseStream.Length);
                 br.Close();
 

@@ -39,6 +39,7 @@ namespace BaseCampCommon
 
             StreamReader oSr = new StreamReader(m_oResponse.GetResponseStream());
             string text = oSr.ReadToEnd();
+            oSr.Close();
             return text;
         }
     }

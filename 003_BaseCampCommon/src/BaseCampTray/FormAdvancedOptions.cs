@@ -157,6 +157,15 @@ namespace BaseCampTray {
                 } else {
                     // After a successful save through Cancel, the result stays OK.
                     this.DialogResult = DialogResult.Cancel;  // changes exist but the user decided not to save
+
+                    // put the original values back into the caller's options
+                    m_oAdvancedOptions.AutoloaderStartTime = m_oOriginalValues.AutoloaderStartTime;
+                    m_oAdvancedOptions.AutoloaderEndTime = m_oOriginalValues.AutoloaderEndTime;
+                    m_oAdvancedOptions.AutoloaderFrequencyHours = m_oOriginalValues.AutoloaderFrequencyHours;
+                    m_oAdvancedOptions.EnableAutoSearchFileSystem = m_oOriginalValues.EnableAutoSearchFileSystem;
+                    m_oAdvancedOptions.EnableAutoSearchRunningProcesses = m_oOriginalValues.EnableAutoSearchRunningProcesses;
+                    m_oAdvancedOptions.AutoSearchStartTime = m_oOriginalValues.AutoSearchStartTime;
+                    m_oAdvancedOptions.StartupDelayMinutes = m_oOriginalValues.StartupDelayMinutes;
                 }
             } else {
                 this.DialogResult = DialogResult.Cancel;  // no changes exist so just close the form

@@ -90,7 +90,7 @@ namespace BaseCampService.BackgroundTask
                         oSetup.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory;
                         // Shadow copying lets the plugin DLLs on disk be replaced while they are
                         // loaded, so the watcher can pick up new versions.
-                        oSetup.ShadowCopyDirectories = "true";
+                        oSetup.ShadowCopyFiles = "true";
                         m_oDomain = AppDomain.CreateDomain("Plugin", null, oSetup);
                         m_oDomain.AssemblyResolve += Domain_AssemblyResolve;
                         m_oDomain.UnhandledException += Domain_UnhandledException;
