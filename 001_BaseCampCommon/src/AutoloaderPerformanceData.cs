@@ -46,9 +46,10 @@ namespace BaseCampCommon
             byte[] EncryptedBytes = encInst.Encrypt(this.GetSerialization());
 
             // FileMode.Create replaces any existing file at this path.
-            BinaryWriter bWriter = new BinaryWriter(File.Open(Path, FileMode.Create));
-            bWriter.Write(EncryptedBytes);
-            bWriter.Close();
+            using (BinaryWriter bWriter = new BinaryWriter(File.Open(Path, FileMode.Create)))
+            {
+                bWriter.Write(EncryptedBytes);
+            }
             //set security on the newly created file
             SharedFunctions.SetFileSecurity(Path);
         }

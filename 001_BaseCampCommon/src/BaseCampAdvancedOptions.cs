@@ -233,10 +233,10 @@ namespace BaseCampCommon
                 // StreamWriter overwrites any existing file. An exception from this point on is
                 // logged and reported as false, but the file may already be truncated or partly
                 // written.
-                StreamWriter sw = new StreamWriter(path);
-                sw.Write(sb);
-                sw.Close();
-                sw.Dispose();
+                using (StreamWriter sw = new StreamWriter(path))
+                {
+                    sw.Write(sb);
+                }
                 // Runs only after the writer is closed, so the security change applies to the
                 // finished file.
                 SharedFunctions.SetFileSecurity(path);        
@@ -261,12 +261,11 @@ namespace BaseCampCommon
             // errors from LoadSerialization are not caught and reach the caller.
             if (File.Exists(path))
             {
-                StreamReader sr;
                 StringBuilder sb;
-                sr = new StreamReader(File.Open(path, FileMode.Open, FileAccess.Read, FileShare.Read));
-                sb = new StringBuilder(sr.ReadToEnd());
-                sr.Close();
-                sr.Dispose();
+                using (StreamReader sr = new StreamReader(File.Open(path, FileMode.Open, FileAccess.Read, FileShare.Read)))
+                {
+                    sb = new StringBuilder(sr.ReadToEnd());
+                }
 
                 LoadSerialization(sb.ToString());
             }

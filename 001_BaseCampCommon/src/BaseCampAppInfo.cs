@@ -117,9 +117,10 @@ namespace BaseCampCommon
             Encryption enc = new Encryption();
             byte[] encbytes = enc.Encrypt(S);
 
-            BinaryWriter bw = new BinaryWriter(System.IO.File.Open(Path, FileMode.Create));
-            bw.Write(encbytes);
-            bw.Close();
+            using (BinaryWriter bw = new BinaryWriter(System.IO.File.Open(Path, FileMode.Create)))
+            {
+                bw.Write(encbytes);
+            }
             SharedFunctions.SetFileSecurity(Path);
         }
 

@@ -8,7 +8,7 @@ namespace BaseCampServiceRestarter {
             try {
                 string destination = typeof(Program).Assembly.Location;
                 // Trims the file name from the assembly path, leaving the tool's folder;
-                // LastIndexOf throws if the path holds no backslash, which the catch swallows.
+                // LastIndexOf throws if the path holds no backslash, which the catch reports.
                 destination = destination.Substring(0, destination.LastIndexOf(@"\"));
 
                 if (File.Exists(destination + @"\RestartService")) {
@@ -28,7 +28,9 @@ namespace BaseCampServiceRestarter {
                     winServiceController.WaitForStatus(ServiceControllerStatus.Running, winDesiredTimeout);
                 }
             }
-            catch {
+            catch (Exception ex) {
+                Console.Error.WriteLine(ex.Message);
+                Environment.ExitCode = 1;
             }
         }
         

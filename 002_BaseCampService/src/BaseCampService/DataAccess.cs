@@ -233,9 +233,9 @@ namespace BaseCampService
 
         if (result == ReturnCodes.Success && percent > 0)
         {
+          Random r = new Random(DateTime.Now.Millisecond);
           foreach (ErrorInformation errInfo in errorList)
           {
-            Random r = new Random(DateTime.Now.Millisecond);
             if (r.Next(100) <= percent)
             {
               result = ReturnCodes.NetworkProblems;

@@ -43,7 +43,7 @@ namespace BaseCampService
         [DllImport("advapi32.dll", EntryPoint = "OpenService")]
         public static extern IntPtr OpenService(IntPtr hSCManager, string lpServiceName, int dwDesiredAccess);
 
-        [DllImport("advapi32.dll", EntryPoint = "ChangeServiceConfig2")]
+        [DllImport("advapi32.dll", EntryPoint = "ChangeServiceConfig2", SetLastError = true)]
         public static extern bool
         ChangeServiceFailureActions(IntPtr hService, int dwInfoLevel,
                                     [MarshalAs(UnmanagedType.Struct)] ref SERVICE_FAILURE_ACTIONS lpInfo);
@@ -238,10 +238,10 @@ namespace BaseCampService
                 try
                 {
                     schSCManager = OpenSCManager(null, null, SC_MANAGER_ALL_ACCESS);
-                    if (schSCManager.ToInt32() > 0)
+                    if (schSCManager != IntPtr.Zero)
                     {
                         schService = OpenService(schSCManager, "Northwind Base Camp", SERVICE_ALL_ACCESS);
-                        if (schService.ToInt32() > 0)
+                        if (schService != IntPtr.Zero)
                         {
                             // Set failure actions for the newly installed services
                             ArrayList faList = new ArrayList();
@@ -268,21 +268,21 @@ namespace BaseCampService
                             sfa.dwResetPeriod = 0;
                             sfa.lpCommand = null;
                             sfa.lpRebootMsg = null;
-                            sfa.lpsaActions = new IntPtr(actions.ToInt32());
+                            sfa.lpsaActions = actions;
 
                             bResult = ChangeServiceFailureActions(schService, SERVICE_CONFIG_FAILURE_ACTIONS, ref sfa);
 
+                            Marshal.FreeHGlobal(actions);
+                            actions = IntPtr.Zero;
+
                             if (bResult == false)
                             {
-                                int dwErrorCode = GetLastError();
+                                int dwErrorCode = Marshal.GetLastWin32Error();
                                 if (dwErrorCode == ERROR_ACCESS_DENIED)
                                 {
                                     throw new Exception("Access Denied while setting Failure Actions");
                                 }
                             }
-
-                            Marshal.FreeHGlobal(actions);
-                            actions = IntPtr.Zero;
                         }
                     }
                 }

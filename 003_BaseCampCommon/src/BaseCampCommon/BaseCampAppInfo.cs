@@ -177,9 +177,10 @@ namespace BaseCampCommon
             string sConfigInfo = GetSerialization();
             Encryption Enc = new Encryption();
             byte[] bArray = Enc.Encrypt(sConfigInfo);
-            BinaryWriter bw = new BinaryWriter(File.Open(Path, FileMode.Create));
-            bw.Write(bArray);
-            bw.Close();
+            using (BinaryWriter bw = new BinaryWriter(File.Open(Path, FileMode.Create)))
+            {
+                bw.Write(bArray);
+            }
             SharedFunctions.SetFileSecurity(Path);
         }
 
@@ -190,10 +191,12 @@ namespace BaseCampCommon
         {
             if (File.Exists(Path))
             {
-                BinaryReader br = new BinaryReader(File.Open(Path, FileMode.Open));
-                // The cast to int limits the readable file size to about 2 GB.
-                byte[] bArray = br.ReadBytes((int)br.BaseStream.Length);
-                br.Close();
+                byte[] bArray;
+                using (BinaryReader br = new BinaryReader(File.Open(Path, FileMode.Open)))
+                {
+                    // The cast to int limits the readable file size to about 2 GB.
+                    bArray = br.ReadBytes((int)br.BaseStream.Length);
+                }
                 if (bArray != null && bArray.Length > 0)
                 {
                     Encryption Enc = new Encryption();

@@ -150,9 +150,10 @@ namespace BaseCampCommon
       Encryption oEncryption = new Encryption();
       byte[] a_oEncryptedData = oEncryption.Encrypt(sSerialization);
 
-      BinaryWriter oWriter = new BinaryWriter(File.Open(Path, FileMode.Create));
-      oWriter.Write(a_oEncryptedData);
-      oWriter.Close();
+      using (BinaryWriter oWriter = new BinaryWriter(File.Open(Path, FileMode.Create)))
+      {
+        oWriter.Write(a_oEncryptedData);
+      }
 
       SharedFunctions.SetFileSecurity(Path);
     }
@@ -163,9 +164,11 @@ namespace BaseCampCommon
     {
       if (File.Exists(Path) == true)
       {
-        BinaryReader oReader = new BinaryReader(File.Open(Path, FileMode.Open, FileAccess.Read, FileShare.Read));
-        byte[] a_oEncryptedData = oReader.ReadBytes((int)oReader.BaseStream.Length);
-        oReader.Close();
+        byte[] a_oEncryptedData;
+        using (BinaryReader oReader = new BinaryReader(File.Open(Path, FileMode.Open, FileAccess.Read, FileShare.Read)))
+        {
+          a_oEncryptedData = oReader.ReadBytes((int)oReader.BaseStream.Length);
+        }
 
         Encryption oEncryption = new Encryption();
         byte[] a_oUnencryptedData = oEncryption.Decrypt(a_oEncryptedData);

@@ -60,11 +60,12 @@ namespace BaseCampCommon
 			byte[] encrypted = oEnc.Encrypt(sSerial);
 
 			// Write the file.
-			BinaryWriter oWriter = new BinaryWriter(File.Open(Path, FileMode.Create));
-			// FileMode.Create replaces any existing file, so the old contents are lost even if
-			// this write fails partway.
-			oWriter.Write(encrypted);
-			oWriter.Close();
+			using (BinaryWriter oWriter = new BinaryWriter(File.Open(Path, FileMode.Create)))
+			{
+				// FileMode.Create replaces any existing file, so the old contents are lost even if
+				// this write fails partway.
+				oWriter.Write(encrypted);
+			}
 
 			// Set Permissions to Everyone on the file.
 			SharedFunctions.SetFileSecurity(Path);

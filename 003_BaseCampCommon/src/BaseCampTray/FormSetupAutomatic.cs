@@ -63,6 +63,8 @@ namespace BaseCampTray
         {
             m_oThreadedSearchClass = new DirSearch(m_bQuickSearch, m_oErrorLog, m_oBCInfo, m_sAppPath);
             m_oThread = new Thread(m_oThreadedSearchClass.Run);
+            // A search left running when the page is closed does not keep the program alive.
+            m_oThread.IsBackground = true;
             m_oThread.Start();
         }
 
@@ -151,8 +153,8 @@ namespace BaseCampTray
         {
             // Get UserNamePwdEntry page object, and display it.
             this.Hide();
-            Form pageUserPwdEntry = new FormSetupUserPwdEntry(Icon, m_oCCList, m_sPath, this.Height, this.Width);
-            pageUserPwdEntry.ShowDialog(this);
+            using (Form pageUserPwdEntry = new FormSetupUserPwdEntry(Icon, m_oCCList, m_sPath, this.Height, this.Width))
+                pageUserPwdEntry.ShowDialog(this);
         }
 
         private void btnOK_Click(object sender, EventArgs e)

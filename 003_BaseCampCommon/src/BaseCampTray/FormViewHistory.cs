@@ -28,10 +28,11 @@ namespace BaseCampTray
             m_sLines = Lines;
             m_oErrorLog = ErrorLog;
             m_bShowInactiveMessages = ShowInactiveMessages;
-            // Setting Checked raises CheckedChanged when it differs from the designer state. That
-            // runs LoadGrid before the calling constructor's body, while m_oCCList is still null,
-            // and it happens in integration mode too.
+            // Set without raising CheckedChanged: the calling constructor loads the grid with the
+            // loader of its mode.
+            cbShowInactive.CheckedChanged -= cbShowInactive_CheckedChanged;
             cbShowInactive.Checked = m_bShowInactiveMessages;
+            cbShowInactive.CheckedChanged += cbShowInactive_CheckedChanged;
         }
 
         /// <summary>

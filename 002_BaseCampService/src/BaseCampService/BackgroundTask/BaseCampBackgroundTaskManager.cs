@@ -159,6 +159,12 @@ namespace BaseCampService.BackgroundTask
                 if (m_bStarted)
                 {
                     item.Start();
+                    // A manager started with no tasks has no monitor yet.
+                    if (m_oMonitor == null)
+                    {
+                        m_oMonitor = new Thread(new ThreadStart(Monitor));
+                        m_oMonitor.Start();
+                    }
                 }
             }
         }
@@ -174,7 +180,10 @@ namespace BaseCampService.BackgroundTask
                     if (m_bStarted)
                         host.Stop();
                 }
-                catch { }
+                catch (Exception ex)
+                {
+                    LogError(ex);
+                }
             }
         }
 
