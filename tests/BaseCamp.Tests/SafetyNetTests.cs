@@ -9,6 +9,22 @@ namespace BaseCamp.Tests
     public class SafetyNetTests
     {
         /// <summary>
+        /// Runs SafetyNet from the install folder as the README starts it, with the stand-in web server as its proxy.
+        /// </summary>
+        private static void RunSafetyNet(string sInstall)
+        {
+            ProcessStartInfo oStartInfo = new ProcessStartInfo("mono", @"'.\BaseCampSafetyNet.exe'");
+            oStartInfo.UseShellExecute = false;
+            oStartInfo.WorkingDirectory = sInstall;
+            oStartInfo.EnvironmentVariables["MONO_IOMAP"] = "all";
+            oStartInfo.EnvironmentVariables["http_proxy"] = WebServicesTests.ProxyUrl;
+            using (Process oSafetyNet = Process.Start(oStartInfo))
+            {
+                Assert.True(oSafetyNet.WaitForExit(60000));
+            }
+        }
+
+        /// <summary>
         /// SafetyNet runs from a copy of its install folder with the stand-in web server as its proxy; no service
         /// is installed there, so it ends when it fails to start the service again.
         /// </summary>
@@ -31,15 +47,7 @@ namespace BaseCamp.Tests
             // Served as \..\name: a file name holding a backslash, which only a program without MONO_IOMAP makes.
             Process.Start("touch", "'" + sServed + "/..\\" + sOutside + "'").WaitForExit();
 
-            ProcessStartInfo oStartInfo = new ProcessStartInfo("mono", @"'.\BaseCampSafetyNet.exe'");
-            oStartInfo.UseShellExecute = false;
-            oStartInfo.WorkingDirectory = sInstall;
-            oStartInfo.EnvironmentVariables["MONO_IOMAP"] = "all";
-            oStartInfo.EnvironmentVariables["http_proxy"] = WebServicesTests.ProxyUrl;
-            using (Process oSafetyNet = Process.Start(oStartInfo))
-            {
-                Assert.True(oSafetyNet.WaitForExit(60000));
-            }
+            RunSafetyNet(sInstall);
 
             Assert.Equal("new", File.ReadAllText(Path.Combine(sInstall, sChanged)));
             Assert.Equal(File.ReadAllBytes(Path.Combine(sBin, "BaseCampSafetyNet.exe")), File.ReadAllBytes(Path.Combine(sInstall, "BaseCampSafetyNet.exe")));
@@ -65,15 +73,7 @@ namespace BaseCamp.Tests
             File.WriteAllText(Path.Combine(sServed, sBlocked), "new");
             File.WriteAllText(Path.Combine(sInstall, "BaseCampAdvancedOptions.xml"), "<ClientAdvancedConfig>" + MainServiceTests.ONLY_EMAIL_QUEUE_AT_ONCE + "</ClientAdvancedConfig>");
 
-            ProcessStartInfo oStartInfo = new ProcessStartInfo("mono", @"'.\BaseCampSafetyNet.exe'");
-            oStartInfo.UseShellExecute = false;
-            oStartInfo.WorkingDirectory = sInstall;
-            oStartInfo.EnvironmentVariables["MONO_IOMAP"] = "all";
-            oStartInfo.EnvironmentVariables["http_proxy"] = WebServicesTests.ProxyUrl;
-            using (Process oSafetyNet = Process.Start(oStartInfo))
-            {
-                Assert.True(oSafetyNet.WaitForExit(60000));
-            }
+            RunSafetyNet(sInstall);
 
             // The running service works its e-mail queue at once.
             string sQueueLog = Path.Combine(sInstall, "ServiceLogs", "emailqueue.log");
