@@ -59,7 +59,7 @@ namespace BaseCampCommon
             // A missing file leaves the object as it was, with no error raised.
             if (File.Exists(Path))
             {
-                BinaryReader bReader = new BinaryReader(File.Open(Path, FileMode.Open));
+                BinaryReader bReader = new BinaryReader(File.Open(Path, FileMode.Open, FileAccess.Read, FileShare.Read));
                 // The cast to int limits the file to int.MaxValue bytes.
                 byte[] value = bReader.ReadBytes((int)bReader.BaseStream.Length);
 

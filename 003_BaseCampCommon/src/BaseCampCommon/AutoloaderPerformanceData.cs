@@ -54,7 +54,7 @@ namespace BaseCampCommon
             // A missing file leaves this instance unchanged and throws nothing.
             if (File.Exists(Path))
             {
-                BinaryReader br = new BinaryReader(File.Open(Path, FileMode.Open));
+                BinaryReader br = new BinaryReader(File.Open(Path, FileMode.Open, FileAccess.Read, FileShare.Read));
                 byte[] file = br.ReadBytes((int)br.BaseStream.Length);
                 br.Close();
 

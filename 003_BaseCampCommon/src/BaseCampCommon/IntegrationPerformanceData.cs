@@ -27,7 +27,7 @@ namespace BaseCampCommon
         {
             if (File.Exists(Path))
             {
-                BinaryReader binReader = new BinaryReader(File.Open(Path, FileMode.Open));
+                BinaryReader binReader = new BinaryReader(File.Open(Path, FileMode.Open, FileAccess.Read, FileShare.Read));
                 byte[] encrypted = binReader.ReadBytes((int)binReader.BaseStream.Length);
                 binReader.Close();
 

@@ -841,7 +841,7 @@ namespace BaseCampCommon
             // A missing file leaves the lists unchanged, and nothing is thrown.
             if (File.Exists(Path))
             {
-                BinaryReader binReader = new BinaryReader(File.Open(Path, FileMode.Open));
+                BinaryReader binReader = new BinaryReader(File.Open(Path, FileMode.Open, FileAccess.Read, FileShare.Read));
                 byte[] encrypted = binReader.ReadBytes((int)binReader.BaseStream.Length);
                 binReader.Close();
 
