@@ -699,7 +699,7 @@ namespace BaseCampCommon
             // A missing file is not an error. The list is left as it was and nothing is thrown.
             if (File.Exists(Path))
             {
-                BinaryReader binReader = new BinaryReader(File.Open(Path, FileMode.Open));
+                BinaryReader binReader = new BinaryReader(File.Open(Path, FileMode.Open, FileAccess.Read, FileShare.Read));
                 // The whole file is read in one call. The length is cast to int, so the file must
                 // be under 2 GB.
                 byte[] encrypted = binReader.ReadBytes((int)binReader.BaseStream.Length);
