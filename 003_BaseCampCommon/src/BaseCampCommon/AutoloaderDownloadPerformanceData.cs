@@ -66,12 +66,12 @@ namespace BaseCampCommon
             set { m_dTotalFilesKBFromCache = value; }
         }
 
-        private double m_dTotalTilesKBFromWebServices;
+        private double m_dTotalFilesKBFromWebServices;
 
         public double TotalsFilesKBFromWebServices
         {
-            get { return m_dTotalTilesKBFromWebServices; }
-            set { m_dTotalTilesKBFromWebServices = value; }
+            get { return m_dTotalFilesKBFromWebServices; }
+            set { m_dTotalFilesKBFromWebServices = value; }
         }
 
         private CacheTypes m_eCacheType;

@@ -113,9 +113,9 @@ namespace BaseCampCommon
         /// </summary>
         public void WriteConfig(string Path)
         {
-            string S = GetSerialization();
+            string sData = GetSerialization();
             Encryption enc = new Encryption();
-            byte[] encbytes = enc.Encrypt(S);
+            byte[] encbytes = enc.Encrypt(sData);
 
             using (BinaryWriter bw = new BinaryWriter(System.IO.File.Open(Path, FileMode.Create)))
             {

@@ -121,7 +121,7 @@ namespace BaseCampCommon
                 if (!WasStopped)
                 {
 
-                    string[] paradigmFeneGetFiles;
+                    string[] paradigmPlusFiles;
                     string[] fenevisionFiles;
                     string[] edgeNetFiles;
 
@@ -149,10 +149,10 @@ namespace BaseCampCommon
                         {
                             try
                             {
-                                paradigmFeneGetFiles = Directory.GetFiles(directory, "ParadigmPlus.exe");
-                                foreach (string paradigmFeneGetFile in paradigmFeneGetFiles)
+                                paradigmPlusFiles = Directory.GetFiles(directory, "ParadigmPlus.exe");
+                                foreach (string paradigmPlusFile in paradigmPlusFiles)
                                 {
-                                    m_oClientFiles.Add(paradigmFeneGetFile.Replace(Path.DirectorySeparatorChar, '\\'));
+                                    m_oClientFiles.Add(paradigmPlusFile.Replace(Path.DirectorySeparatorChar, '\\'));
                                 }
                                 edgeNetFiles = Directory.GetFiles(directory, "Edgenet.exe");
                                 if (edgeNetFiles.Length > 0) 

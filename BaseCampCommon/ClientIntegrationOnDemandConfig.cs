@@ -79,10 +79,10 @@ namespace BaseCampCommon
 
         public void WriteConfig(string Path)
         {
-            string oData = this.GetSerialization();
+            string sData = this.GetSerialization();
 
             Encryption oEncrypt = new Encryption();
-            byte[] Data = oEncrypt.Encrypt(oData);
+            byte[] Data = oEncrypt.Encrypt(sData);
 
             // FileMode.Create truncates any existing file, so a shorter payload leaves no stale
             // trailing bytes.
@@ -107,11 +107,11 @@ namespace BaseCampCommon
                 if (Data != null && Data.Length > 0)
                 {
                     Encryption oEncrypt = new Encryption();
-                    byte[] Data1 = oEncrypt.Decrypt(Data);
+                    byte[] DecryptedData = oEncrypt.Decrypt(Data);
 
                     // The decrypted bytes are read as UTF-8, so the encrypted text must be UTF-8
                     // encoded.
-                    this.LoadSerialization(Encoding.UTF8.GetString(Data1));
+                    this.LoadSerialization(Encoding.UTF8.GetString(DecryptedData));
                 }
             }
         }

@@ -61,18 +61,18 @@ namespace BaseCampCommon
             // FirstChild of the root element, not the root itself. If the first child has no
             // attributes collection, Attributes is null and the catch below keeps the invariant
             // provider.
-            XmlNode oRootNode=oDoc.DocumentElement.FirstChild;
+            XmlNode oFirstChildNode=oDoc.DocumentElement.FirstChild;
 			// Any failure, including an unknown culture name, is ignored and the provider stays
 			// invariant.
 			try
 			{
-                for (int i=0; i<oRootNode.Attributes.Count; i++)
+                for (int i=0; i<oFirstChildNode.Attributes.Count; i++)
                 {
-                    if (oRootNode.Attributes[i].Name == "CultureInfo")
+                    if (oFirstChildNode.Attributes[i].Name == "CultureInfo")
                     {
                         // The second argument true makes the culture honour the user overrides set
                         // on this machine.
-                        oProvider=new System.Globalization.CultureInfo(oRootNode.Attributes[i].Value,true);
+                        oProvider=new System.Globalization.CultureInfo(oFirstChildNode.Attributes[i].Value,true);
                     }
                 }
             }

@@ -22,7 +22,7 @@ namespace BaseCampCommon
         private double m_dAutoloaderDownloadAvgTransferRate;
         private bool m_bRunningFromService;
         private double m_dTotalFilesKBFromCache;
-        private double m_dTotalTilesKBFromWebServices;
+        private double m_dTotalFilesKBFromWebServices;
         /// <summary>
         /// Stored as the integer value of the enum in the XML.
         /// </summary>
@@ -76,8 +76,8 @@ namespace BaseCampCommon
          /// </summary>
          public double TotalsFilesKBFromWebServices
          {
-             get { return m_dTotalTilesKBFromWebServices; }
-             set { m_dTotalTilesKBFromWebServices = value; }
+             get { return m_dTotalFilesKBFromWebServices; }
+             set { m_dTotalFilesKBFromWebServices = value; }
          }
          
          public CacheTypes CacheType

@@ -61,12 +61,12 @@ namespace BaseCampCommon
             {
                 BinaryReader bReader = new BinaryReader(File.Open(Path, FileMode.Open, FileAccess.Read, FileShare.Read));
                 // The cast to int limits the file to int.MaxValue bytes.
-                byte[] value = bReader.ReadBytes((int)bReader.BaseStream.Length);
+                byte[] EncryptedBytes = bReader.ReadBytes((int)bReader.BaseStream.Length);
 
                 bReader.Close();
 
                 Encryption encInst = new Encryption();
-                byte[] DecryptedBytes = encInst.Decrypt(value);
+                byte[] DecryptedBytes = encInst.Decrypt(EncryptedBytes);
                 // The decrypted bytes are read as UTF-8, then appended to whatever data is already
                 // in memory.
                 this.LoadSerialization(Encoding.UTF8.GetString(DecryptedBytes));

@@ -26,7 +26,7 @@ namespace BaseCampCommon
 		{
             m_sAppPath = appPath;
             m_gBaseCampGuid = baseCampGuid;
-            m_oEmailErrorLog = new LogFile(Path.Combine(appPath, "ServiceLogs") + @"\emailqueue.log");
+            m_oEmailErrorLog = new LogFile(Path.Combine(appPath, LogFile.LOG_DIRECTORY) + @"\emailqueue.log");
             m_iMaxSendAttempts = maxSendAttempts;
         }
 
@@ -116,7 +116,7 @@ namespace BaseCampCommon
                 catch (Exception e)
                 {
                     // A fresh log is built here because a static method has no instance log.
-                    LogFile oLog = new LogFile(Path.Combine(appPath, "ServiceLogs") + @"\emailqueue.log");
+                    LogFile oLog = new LogFile(Path.Combine(appPath, LogFile.LOG_DIRECTORY) + @"\emailqueue.log");
                     oLog.Write(e);
                 }
             }
@@ -126,10 +126,10 @@ namespace BaseCampCommon
         {
             lock (m_oLocker)
             {
-                string oFile = Path.Combine(Path.Combine(m_sAppPath, EmailQueue.m_cEmailQueueDirectory), messageID.ToString() + ".xml");
-                if (File.Exists(oFile))
+                string sFile = Path.Combine(Path.Combine(m_sAppPath, EmailQueue.m_cEmailQueueDirectory), messageID.ToString() + ".xml");
+                if (File.Exists(sFile))
                 {
-                    File.Delete(oFile);
+                    File.Delete(sFile);
                     m_oEmailErrorLog.Write("Deleted message with ID " + messageID.ToString() + " from queue");
                 }
             }
@@ -154,8 +154,8 @@ namespace BaseCampCommon
                     {
                         try
                         {
-                            string oContents = File.ReadAllText(sFile);
-                            oData.LoadSerialization(oContents);
+                            string sContents = File.ReadAllText(sFile);
+                            oData.LoadSerialization(sContents);
                         }
                         catch (Exception e)
                         {
