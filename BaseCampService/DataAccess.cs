@@ -28,7 +28,7 @@ namespace BaseCampService
         string sXML = string.Empty;
         BaseCampService.WebServices.Service1 WC = new BaseCampService.WebServices.Service1();
         WC.Url = WebServiceURL;
-        Result = (ReturnCodes)WC.LoadAutoloaderFiles(ref sXML);
+        Result = WC.LoadAutoloaderFiles(ref sXML);
         if (Result == ReturnCodes.Success)
         {
           Licenser.LicenseKey = COMPRESSION_LICENSE;
@@ -66,9 +66,9 @@ namespace BaseCampService
             WriteRemoteError(ex, false, InstallGuid, ErrorLog,WebServiceURL);
           }
         }
-        catch (Exception exWriteCache)
+        catch (Exception exLoadCache)
         {
-          ErrorLog.Write(exWriteCache);
+          ErrorLog.Write(exLoadCache);
           ErrorLog.Write(ex.Message, ex.Source, ex.StackTrace);
           WriteRemoteError(ex, false, InstallGuid, ErrorLog,WebServiceURL);
         }
@@ -91,7 +91,7 @@ namespace BaseCampService
         string sXML = string.Empty;
         BaseCampService.WebServices.Service1 WC = new BaseCampService.WebServices.Service1();
         WC.Url = WebServiceURL;
-        Result = (ReturnCodes)WC.LoadBaseCampFiles(ref sXML, ForCompare, FilesNeeded,
+        Result = WC.LoadBaseCampFiles(ref sXML, ForCompare, FilesNeeded,
           InstallGuid, ServiceVersion, TrayVersion);
         if (Result == ReturnCodes.Success)
         {
@@ -156,7 +156,7 @@ namespace BaseCampService
         string sXML = string.Empty;
         BaseCampService.WebServices.Service1 WC = new BaseCampService.WebServices.Service1();
         WC.Url = WebServiceURL;
-        Result = (ReturnCodes)WC.LoadBaseCampIntegrationFiles(ref sXML, ForCompare, FilesNeeded, InstallGuid);
+        Result = WC.LoadBaseCampIntegrationFiles(ref sXML, ForCompare, FilesNeeded, InstallGuid);
         if (Result == ReturnCodes.Success)
         {
           Licenser.LicenseKey = COMPRESSION_LICENSE;
@@ -183,7 +183,7 @@ namespace BaseCampService
 
       BaseCampService.WebServices.Service1 WC = new BaseCampService.WebServices.Service1();
       WC.Url = WebServiceURL;
-      return (ReturnCodes)WC.IsAlive();
+      return WC.IsAlive();
     }
 
     public static ReturnCodes SendPerformanceData(PerformanceDataList PDL,
@@ -205,7 +205,7 @@ namespace BaseCampService
         sXML = System.Convert.ToBase64String(Output);
         BaseCampService.WebServices.Service1 WC = new BaseCampService.WebServices.Service1();
         WC.Url = WebServiceURL;
-        Result = (ReturnCodes)WC.SendPerformanceData(sXML);
+        Result = WC.SendPerformanceData(sXML);
       }
       catch (Exception ex)
       {
@@ -229,7 +229,7 @@ namespace BaseCampService
         WC.Url = webServiceURL;
 
         int percent = 0;
-        result = (ReturnCodes)WC.ApplicationErrorLoggingEnabled(client.ClientName, ref percent);
+        result = WC.ApplicationErrorLoggingEnabled(client.ClientName, ref percent);
 
         if (result == ReturnCodes.Success && percent > 0)
         {
@@ -251,7 +251,7 @@ namespace BaseCampService
               //Convert to base64
               sXML = System.Convert.ToBase64String(Output);
 
-              result = (ReturnCodes)WC.WriteApplicationErrorRemote(sXML);
+              result = WC.WriteApplicationErrorRemote(sXML);
             }
           }
         }
@@ -283,7 +283,7 @@ namespace BaseCampService
         sXML = System.Convert.ToBase64String(Output);
         BaseCampService.WebServices.Service1 WC = new BaseCampService.WebServices.Service1();
         WC.Url = WebServiceURL;
-        Result = (ReturnCodes)WC.DoesPerformanceDataExist(sXML, ref DataExists);
+        Result = WC.DoesPerformanceDataExist(sXML, ref DataExists);
       }
       catch (Exception ex)
       {
@@ -310,7 +310,7 @@ namespace BaseCampService
         }
         BaseCampService.WebServices.Service1 WC = new BaseCampService.WebServices.Service1();
         WC.Url = WebServiceURL;
-        Result = (ReturnCodes)WC.GetMaxSimultaneousRunsForAppName(Rec.ClientName,
+        Result = WC.GetMaxSimultaneousRunsForAppName(Rec.ClientName,
           out MaxRuns, out CurrentCount);
       }
       catch (Exception ex)
@@ -334,7 +334,7 @@ namespace BaseCampService
         }
         BaseCampService.WebServices.Service1 WC = new BaseCampService.WebServices.Service1();
         WC.Url = WebServiceURL;
-        Result = (ReturnCodes)WC.IncrementCurrentCount(Rec.ClientName);
+        Result = WC.IncrementCurrentCount(Rec.ClientName);
       }
       catch (Exception ex)
       {
@@ -358,7 +358,7 @@ namespace BaseCampService
         }
         BaseCampService.WebServices.Service1 WC = new BaseCampService.WebServices.Service1();
         WC.Url = WebServiceURL;
-        Result = (ReturnCodes)WC.DecrementCurrentCount(Rec.ClientName);
+        Result = WC.DecrementCurrentCount(Rec.ClientName);
       }
       catch (Exception ex)
       {
@@ -381,7 +381,7 @@ namespace BaseCampService
         }
         BaseCampService.WebServices.Service1 WC = new BaseCampService.WebServices.Service1();
         WC.Url = WebServiceURL;
-        Result = (ReturnCodes)WC.WriteRemoteMessage(InstallGuid, Message);
+        Result = WC.WriteRemoteMessage(InstallGuid, Message);
       }
       catch (Exception ex)
       {
@@ -405,7 +405,7 @@ namespace BaseCampService
         }
         BaseCampService.WebServices.Service1 WC = new BaseCampService.WebServices.Service1();
         WC.Url = WebServiceURL;
-        Result = (ReturnCodes)WC.AutoloaderConfigOverridesGetRecordsByAppName(AppName,
+        Result = WC.AutoloaderConfigOverridesGetRecordsByAppName(AppName,
           out sXML);
       }
       catch (Exception ex)
@@ -429,7 +429,7 @@ namespace BaseCampService
         }
         BaseCampService.WebServices.Service1 WC = new BaseCampService.WebServices.Service1();
         WC.Url = WebServiceURL;
-        Result = (ReturnCodes)WC.GetUseBackupStatus(installGuid, Rec.ClientName,out bUseBackup);
+        Result = WC.GetUseBackupStatus(installGuid, Rec.ClientName,out bUseBackup);
         Rec.UseBackup = bUseBackup;
       }
       catch (Exception ex)
@@ -441,7 +441,7 @@ namespace BaseCampService
       return Result;
     }
     #region Remote Error Writing
-    public static void WriteRemoteError(Exception Exception, bool Override, Guid InstallGuid, 
+    public static void WriteRemoteError(Exception Error, bool Override, Guid InstallGuid, 
       LogFile ErrorLog, string WebServices)
     {
       if (string.IsNullOrEmpty(WebServices))
@@ -450,9 +450,9 @@ namespace BaseCampService
       BaseCampError BCER = new BaseCampError();
       BCER.InstallGuid = InstallGuid;
       BCER.Type = BaseCampErrorType.Tray;
-      BCER.Message = Exception.Message;
-      BCER.Source = Exception.Source;
-      BCER.StackTrace = Exception.StackTrace;
+      BCER.Message = Error.Message;
+      BCER.Source = Error.Source;
+      BCER.StackTrace = Error.StackTrace;
 
       if (Override)
       {

@@ -66,18 +66,18 @@ namespace BaseCampService
 
         static LogFile SetupErrorLogFile(string AppPath)
         {
-            string strErrorLog = AppPath + @"\ServiceLogs";
-            if (!Directory.Exists(strErrorLog))
+            string strLogDirectory = AppPath + @"\ServiceLogs";
+            if (!Directory.Exists(strLogDirectory))
             {
-                Directory.CreateDirectory(strErrorLog);
-                BaseCampCommon.SharedFunctions.SetDirSecurity(strErrorLog);
+                Directory.CreateDirectory(strLogDirectory);
+                BaseCampCommon.SharedFunctions.SetDirSecurity(strLogDirectory);
             }
 
             LogFile log;
             if (File.Exists(System.IO.Path.Combine(AppPath, "InstallGUID")))
-                log = new LogFile((strErrorLog + @"\error.log"), BaseCampCommon.SharedFunctions.ReadInstallGUID(System.IO.Path.Combine(AppPath, "InstallGUID")), AddEmailMessageToQueue);
+                log = new LogFile((strLogDirectory + @"\error.log"), BaseCampCommon.SharedFunctions.ReadInstallGUID(System.IO.Path.Combine(AppPath, "InstallGUID")), AddEmailMessageToQueue);
             else
-                log = new LogFile((strErrorLog + @"\error.log"), Guid.Empty, AddEmailMessageToQueue);
+                log = new LogFile((strLogDirectory + @"\error.log"), Guid.Empty, AddEmailMessageToQueue);
 
             return log;
         }

@@ -106,9 +106,9 @@ namespace BaseCampService
                     dReturn += oFileInfo.Length;
                 }
 
-                foreach (DirectoryInfo asDirectory in oDirectoryInfo.GetDirectories())
+                foreach (DirectoryInfo oSubDirectory in oDirectoryInfo.GetDirectories())
                 {
-                    dReturn += this.GetSubDirectorySize(asDirectory);
+                    dReturn += this.GetSubDirectorySize(oSubDirectory);
                 }
 
                 if (dReturn > 0)
@@ -176,10 +176,10 @@ namespace BaseCampService
 
             try
             {
-                foreach (ManagementObject oManagmentObject in oSearcher.Get())
+                foreach (ManagementObject oManagementObject in oSearcher.Get())
                 {
-                    dSize += System.Convert.ToDouble(oManagmentObject["Size"]);
-                    dFreeSpace += System.Convert.ToDouble(oManagmentObject["FreeSpace"]);
+                    dSize += System.Convert.ToDouble(oManagementObject["Size"]);
+                    dFreeSpace += System.Convert.ToDouble(oManagementObject["FreeSpace"]);
                 }
 
                 // The totals cover all logical disks together, converted from bytes to GiB. For
@@ -239,13 +239,13 @@ namespace BaseCampService
 
             try
             {
-                foreach (ManagementObject oManagmentObject in oSearcher.Get())
+                foreach (ManagementObject oManagementObject in oSearcher.Get())
                 {
                     // The list order is Name, then "Manufacturer: Model", then RAM in GiB.
                     // PopulateMachineInfo reads the items by these indexes.
-                    asReturn.Add(oManagmentObject["Name"].ToString());
-                    asReturn.Add(oManagmentObject["Manufacturer"]?.ToString() + ": " + oManagmentObject["Model"]?.ToString());
-                    double dRam = System.Convert.ToDouble(oManagmentObject["TotalPhysicalMemory"]);
+                    asReturn.Add(oManagementObject["Name"].ToString());
+                    asReturn.Add(oManagementObject["Manufacturer"]?.ToString() + ": " + oManagementObject["Model"]?.ToString());
+                    double dRam = System.Convert.ToDouble(oManagementObject["TotalPhysicalMemory"]);
                     // Bytes to GiB, e.g. 17,179,869,184 becomes 16. It is stored as text in the
                     // current culture.
                     dRam = dRam / 1024 / 1024 / 1024;
@@ -269,10 +269,10 @@ namespace BaseCampService
 
             try
             {
-                foreach (ManagementObject oManagmentObject in oSearcher.Get())
+                foreach (ManagementObject oManagementObject in oSearcher.Get())
                 {
                     // If WMI returns more than one instance, the last one wins.
-                    sReturn = oManagmentObject["Caption"]?.ToString() + ": " + oManagmentObject["Version"]?.ToString();
+                    sReturn = oManagementObject["Caption"]?.ToString() + ": " + oManagementObject["Version"]?.ToString();
                 }
             }
             catch (Exception ex)
@@ -294,16 +294,16 @@ namespace BaseCampService
             {
                 int iCount = 0;
 
-                foreach (ManagementObject oManagmentObject in oSearcher.Get())
+                foreach (ManagementObject oManagementObject in oSearcher.Get())
                 {
                     // Only the first two processors are reported, each as two entries: a
                     // description, then MaxClockSpeed.
                     if (iCount < 2)
                     {
-                        asReturn.Add(oManagmentObject["Manufacturer"]?.ToString() + " " + oManagmentObject["Name"]?.ToString() + " " + oManagmentObject["Architecture"]?.ToString());
+                        asReturn.Add(oManagementObject["Manufacturer"]?.ToString() + " " + oManagementObject["Name"]?.ToString() + " " + oManagementObject["Architecture"]?.ToString());
                         // A null MaxClockSpeed throws here and ends the loop, leaving a partial
                         // list.
-                        asReturn.Add(oManagmentObject["MaxClockSpeed"].ToString());
+                        asReturn.Add(oManagementObject["MaxClockSpeed"].ToString());
                     }
 
                     iCount++;
@@ -362,7 +362,7 @@ namespace BaseCampService
 
             try
             {
-                int i = 0;
+                int iHighestVersion = 0;
                 string sPath = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) + @"\Microsoft Silverlight";
 
                 if (Directory.Exists(sPath))
@@ -375,18 +375,18 @@ namespace BaseCampService
                         // are treated as versions.
                         if (sDir != null && sDir.Length > 0 && sDir.IndexOf(".") > 0)
                         {
-                            string sPrtDir = sDir.Replace(sPath + @"\", "");
-                            int reslt = 0;
+                            string sVersionDir = sDir.Replace(sPath + @"\", "");
+                            int iVersion = 0;
                             // Versions are compared as integers with the dots removed, e.g.
                             // "5.1.50918.0" becomes 51509180. A name that overflows Int32 fails
                             // TryParse and is ignored.
-                            string sCurDir = sPrtDir.Replace(".", "");
-                            if (Int32.TryParse(sCurDir, out reslt))
+                            string sCurDir = sVersionDir.Replace(".", "");
+                            if (Int32.TryParse(sCurDir, out iVersion))
                             {
-                                if (reslt > i)
+                                if (iVersion > iHighestVersion)
                                 {
-                                    i = reslt;
-                                    sReturn = sPrtDir;
+                                    iHighestVersion = iVersion;
+                                    sReturn = sVersionDir;
                                 }
                             }
 
@@ -508,17 +508,17 @@ namespace BaseCampService
             performanceData.AdobeFlashVersion = this.GetAdobeFlashVersion();
             performanceData.RenderingTier = this.GetRenderTier();
 
-            var installedApplicatons = InstalledApplications.None;
+            var installedApplications = InstalledApplications.None;
             // These flags are read before LoadFromConfig below reloads m_oBCInfo, so they reflect
             // its state from before this call.
             if (m_oBCInfo.EdgenetExists)
-                installedApplicatons |= InstalledApplications.Edgenet;
+                installedApplications |= InstalledApplications.Edgenet;
             if (m_oBCInfo.FenevisionExists)
-                installedApplicatons |= InstalledApplications.Fenevision;
+                installedApplications |= InstalledApplications.Fenevision;
 
             // The flags enum is sent as its underlying numeric value, with each bit marking one
             // installed application.
-            performanceData.InstalledApplications = Convert.ToInt64(installedApplicatons);
+            performanceData.InstalledApplications = Convert.ToInt64(installedApplications);
 
             // Screen resolution comes from the config file as reloaded here, not from the
             // in-memory values.

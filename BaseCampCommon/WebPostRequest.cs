@@ -29,14 +29,14 @@ namespace BaseCampCommon
             m_oRequest.ContentType = "application/x-www-form-urlencoded";
 
             //Set the content length of the string being posted.
-            string Datastring = string.Join("&", m_alQueryData.ToArray());
-            m_oRequest.ContentLength = Datastring.Length;
+            string sRequestData = string.Join("&", m_alQueryData.ToArray());
+            m_oRequest.ContentLength = sRequestData.Length;
 
             //Get the request stream for writing.
             using (var reqStream = new StreamWriter(m_oRequest.GetRequestStream()))
             {
                 //Write the values.
-                reqStream.Write(Datastring);
+                reqStream.Write(sRequestData);
             }
 
             //Create a WebResponse.

@@ -168,8 +168,8 @@ namespace BaseCampService
                                     {
                                         // write devConfig.xml
                                         string devConfigFileName = System.IO.Path.Combine(new FileInfo(Assembly.GetExecutingAssembly().Location).Directory.FullName, "DevConfig.xml");
-                                        string nercryptedDevConfigFileName = System.IO.Path.Combine(new FileInfo(Assembly.GetExecutingAssembly().Location).Directory.FullName, "DevConfig.txt");
-                                        if (!File.Exists(devConfigFileName) && !File.Exists(nercryptedDevConfigFileName))
+                                        string devConfigTxtFileName = System.IO.Path.Combine(new FileInfo(Assembly.GetExecutingAssembly().Location).Directory.FullName, "DevConfig.txt");
+                                        if (!File.Exists(devConfigFileName) && !File.Exists(devConfigTxtFileName))
                                         {
                                             XmlWriterSettings xwsWriterSettings = new XmlWriterSettings();
                                             xwsWriterSettings.Indent = true;
@@ -198,12 +198,12 @@ namespace BaseCampService
                 try
                 {
                     // we might be/get `started already if we ran basecamp setupr (8 I think) with an old install of basecamp present (but it shouldnt be)
-                    ServiceController Srvc1 = new ServiceController("Northwind Base Camp");
-                    if (Srvc1.Status == ServiceControllerStatus.Stopped)
+                    ServiceController oService = new ServiceController(MainService.SERVICE_NAME);
+                    if (oService.Status == ServiceControllerStatus.Stopped)
                     {
                         TimeSpan timeout = TimeSpan.FromMilliseconds(30000);
-                        Srvc1.Start();
-                        Srvc1.WaitForStatus(ServiceControllerStatus.Running, timeout);
+                        oService.Start();
+                        oService.WaitForStatus(ServiceControllerStatus.Running, timeout);
                     }
                 }
                 catch
@@ -240,7 +240,7 @@ namespace BaseCampService
                     schSCManager = OpenSCManager(null, null, SC_MANAGER_ALL_ACCESS);
                     if (schSCManager != IntPtr.Zero)
                     {
-                        schService = OpenService(schSCManager, "Northwind Base Camp", SERVICE_ALL_ACCESS);
+                        schService = OpenService(schSCManager, MainService.SERVICE_NAME, SERVICE_ALL_ACCESS);
                         if (schService != IntPtr.Zero)
                         {
                             // Set failure actions for the newly installed services
@@ -264,7 +264,7 @@ namespace BaseCampService
                             Marshal.Copy(intAction, 0, actions, numActions * 2);
 
                             SERVICE_FAILURE_ACTIONS sfa = new SERVICE_FAILURE_ACTIONS();
-                            sfa.cActions = 3;
+                            sfa.cActions = numActions;
                             sfa.dwResetPeriod = 0;
                             sfa.lpCommand = null;
                             sfa.lpRebootMsg = null;
@@ -305,16 +305,16 @@ namespace BaseCampService
 
             try
             {
-                Process[] traypss = BaseCampCommon.SharedFunctions.GetProcessesByName("BaseCampTray");
+                Process[] trayProcesses = BaseCampCommon.SharedFunctions.GetProcessesByName("BaseCampTray");
 
-                foreach (Process proc in traypss)
+                foreach (Process proc in trayProcesses)
                 {
                     proc.Kill();
                 }
-                ServiceController _SRV1 = new ServiceController("Northwind Base Camp");   //create a new instance and pass the service name.
-                TimeSpan timeband = TimeSpan.FromMilliseconds(30000);
-                _SRV1.Stop();   //stop the service
-                _SRV1.WaitForStatus(ServiceControllerStatus.Stopped, timeband);
+                ServiceController oService = new ServiceController(MainService.SERVICE_NAME);   //create a new instance and pass the service name.
+                TimeSpan timeout = TimeSpan.FromMilliseconds(30000);
+                oService.Stop();   //stop the service
+                oService.WaitForStatus(ServiceControllerStatus.Stopped, timeout);
             }
             catch
             {
@@ -373,7 +373,7 @@ namespace BaseCampService
                 {
                     // Decrypt the contents of the file
                     BinaryReader brReader = new BinaryReader(File.Open(strPath + @"\InstallGUID", FileMode.Open));
-                    byte[] list = brReader.ReadBytes((int)brReader.BaseStream.Length);
+                    byte[] fileContent = brReader.ReadBytes((int)brReader.BaseStream.Length);
                     brReader.Close();
 
                     // Decrypt the bytes using TripleDES
@@ -381,15 +381,15 @@ namespace BaseCampService
                     TripleDESCryptoServiceProvider l_TripleDESCryptoServiceProvider = new TripleDESCryptoServiceProvider();
 
                     MemoryStream l_Memory = new MemoryStream();
-                    CryptoStream l_Encryptor = new CryptoStream(l_Memory, l_TripleDESCryptoServiceProvider.CreateDecryptor(m_EncryptionKey, m_EncryptionIV), CryptoStreamMode.Write);
-                    for (int index = 0; index < list.Length; index++)
+                    CryptoStream l_Decryptor = new CryptoStream(l_Memory, l_TripleDESCryptoServiceProvider.CreateDecryptor(m_EncryptionKey, m_EncryptionIV), CryptoStreamMode.Write);
+                    for (int index = 0; index < fileContent.Length; index++)
                     {
-                        l_Encryptor.WriteByte(list[index]);
+                        l_Decryptor.WriteByte(fileContent[index]);
                     }
-                    l_Encryptor.FlushFinalBlock();
+                    l_Decryptor.FlushFinalBlock();
                     byte[] l_bytData = l_Memory.ToArray();
                     l_Memory.Flush();
-                    l_Encryptor.Close();
+                    l_Decryptor.Close();
 
                     Guid guIDInstallGUID = new Guid(Encoding.UTF8.GetString(l_bytData));
                 }

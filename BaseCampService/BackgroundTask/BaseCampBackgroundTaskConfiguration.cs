@@ -38,17 +38,17 @@ namespace BaseCampService.BackgroundTask
         {
             if (taskNode != null)
             {
-                XmlNode attribute = taskNode.SelectSingleNode("assembly");
-                if (attribute != null)
-                    Assembly = attribute.InnerText;
+                XmlNode node = taskNode.SelectSingleNode("assembly");
+                if (node != null)
+                    Assembly = node.InnerText;
 
-                attribute = taskNode.SelectSingleNode("class");
-                if (attribute != null)
-                    Class = attribute.InnerText;
+                node = taskNode.SelectSingleNode("class");
+                if (node != null)
+                    Class = node.InnerText;
 
-                attribute = taskNode.SelectSingleNode("id");
-                if (attribute != null)
-                    ID = attribute.InnerText;
+                node = taskNode.SelectSingleNode("id");
+                if (node != null)
+                    ID = node.InnerText;
 
                 if (string.IsNullOrEmpty(ID))
                     ID = Guid.NewGuid().ToString();
