@@ -55,17 +55,15 @@ namespace BaseCampCommon
             if (File.Exists(Path))
             {
                 BinaryReader br = new BinaryReader(File.Open(Path, FileMode.Open, FileAccess.Read, FileShare.Read));
-                byte[] file = br.ReadBytes((int)br.BaseStream.Length);
+                byte[] encrypted = br.ReadBytes((int)br.BaseStream.Length);
                 br.Close();
 
                 Encryption en = new Encryption();
-                byte[] bytes = en.Decrypt(file);
+                byte[] bytes = en.Decrypt(encrypted);
 
                 // The decrypted bytes are decoded as UTF-8 before being parsed as XML.
-                string tmp = Encoding.UTF8.GetString(bytes);
-
                 // Loaded entries are appended to whatever this instance already holds.
-                LoadSerialization(tmp);
+                LoadSerialization(Encoding.UTF8.GetString(bytes));
             }
         }
 

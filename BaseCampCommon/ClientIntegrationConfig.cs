@@ -78,16 +78,16 @@ namespace BaseCampCommon
       oWriter.WriteString(EnableOnDemandIntegrations.ToString());
       oWriter.WriteEndElement();
 
-      foreach (string psKey in UserLogins.Keys)
+      foreach (string sUserName in UserLogins.Keys)
       {
         oWriter.WriteStartElement("UserLogin");
 
         oWriter.WriteStartElement("UserName");
-        oWriter.WriteString(psKey);
+        oWriter.WriteString(sUserName);
         oWriter.WriteEndElement();
 
         oWriter.WriteStartElement("Password");
-        oWriter.WriteString(UserLogins[psKey]);
+        oWriter.WriteString(UserLogins[sUserName]);
         oWriter.WriteEndElement();
 
         oWriter.WriteEndElement();

@@ -55,7 +55,7 @@ namespace BaseCampCommon
     {
         public FENMEROLaunchProcessParams()
         {
-            this.AdditionalParamaters = new List<string>();
+            this.AdditionalParameters = new List<string>();
         }
 
         /// <summary>
@@ -81,7 +81,7 @@ namespace BaseCampCommon
         /// <summary>
         /// Additional parameters eg Cemterpoint.exe /b-config
         /// </summary>
-        public List<string> AdditionalParamaters { get; set; }
+        public List<string> AdditionalParameters { get; set; }
 
         /// <summary>
         /// Identifies the application running
@@ -282,9 +282,9 @@ namespace BaseCampCommon
             }
 
 
-            foreach (string param1 in param.AdditionalParamaters)
+            foreach (string additionalParam in param.AdditionalParameters)
             {
-                commandLine.Append(param1);
+                commandLine.Append(additionalParam);
                 commandLine.Append(" ");
             }
 
@@ -413,9 +413,7 @@ namespace BaseCampCommon
         /// <returns>Full string of path to EXE with its file name of the application</returns>
         private static string GetFileToLaunch(string filePath, FENMEROProcess.Application app)
         {
-            string fileToLaunch = System.IO.Path.Combine(filePath, GetApplicationExeName(app));
-
-            return fileToLaunch;
+            return System.IO.Path.Combine(filePath, GetApplicationExeName(app));
         }
         #endregion
 
@@ -498,10 +496,10 @@ namespace BaseCampCommon
         /// <returns>Unique string.</returns>
         public static string GetNewServerID()
         {
-            Guid one = Guid.NewGuid();
+            Guid newGuid = Guid.NewGuid();
 
             // Base64 encode the GUID, replace the characters / and + and keep the first 22 characters
-            string idNoSpecialChars = Convert.ToBase64String(one.ToByteArray());
+            string idNoSpecialChars = Convert.ToBase64String(newGuid.ToByteArray());
             idNoSpecialChars = idNoSpecialChars.Replace("/", "_").Replace("+", "-");
             return idNoSpecialChars.Substring(0, 22);
         }
@@ -583,7 +581,6 @@ namespace BaseCampCommon
         /// <returns>User info with username and password</returns>
         public IPCUserInfo ReadData(string serverName, int timeout)
         {
-            IPCUserInfo ipcData = null;
             using (NamedPipeClientStream pipeClient = new NamedPipeClientStream(".", serverName, PipeDirection.InOut, PipeOptions.None, TokenImpersonationLevel.Impersonation))
             {
                 pipeClient.Connect(timeout);
@@ -593,8 +590,7 @@ namespace BaseCampCommon
                 // Close the pipe when done
                 pipeClient.Close();
 
-                ipcData = new IPCUserInfo(userInfo);
-                return ipcData;
+                return new IPCUserInfo(userInfo);
             }
         }
     }

@@ -32,9 +32,9 @@ namespace BaseCampCommon
                 binReader.Close();
 
                 Encryption encryption = new Encryption();
-                byte[] decrypt = encryption.Decrypt(encrypted);
+                byte[] decrypted = encryption.Decrypt(encrypted);
 
-                this.LoadSerialization(Encoding.UTF8.GetString(decrypt));
+                this.LoadSerialization(Encoding.UTF8.GetString(decrypted));
             }
         }
 

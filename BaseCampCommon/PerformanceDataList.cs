@@ -17,7 +17,7 @@ namespace BaseCampCommon
         /// GetSerialization treats those defaults as "not collected" and leaves them out of the
         /// XML.
         /// </summary>
-        private Guid m_oInstallGuid;
+        private Guid m_gInstallGuid;
         private string m_sMachineName;
         private string m_sMachineType;
         private string m_sProcessor1Type;
@@ -28,14 +28,14 @@ namespace BaseCampCommon
         private double m_dRamGB;
         private double m_dHardDriveSizeGB;
         private double m_dHardDriveFreeGB;
-        private InstalledParadigmAppList m_oIPAL;
+        private InstalledParadigmAppList m_oInstalledPPApps;
         private int m_iScreenResWidth;
         private int m_iScreenResHeight;
 
         public Guid InstallGuid
         {
-            get { return m_oInstallGuid; }
-            set { m_oInstallGuid = value; }
+            get { return m_gInstallGuid; }
+            set { m_gInstallGuid = value; }
         }
 
         public string MachineName
@@ -100,8 +100,8 @@ namespace BaseCampCommon
 
         public InstalledParadigmAppList InstalledPPApps
         {
-            get { return m_oIPAL; }
-            set { m_oIPAL = value; }
+            get { return m_oInstalledPPApps; }
+            set { m_oInstalledPPApps = value; }
         }
 
         public int ScreenResWidth
@@ -175,7 +175,6 @@ namespace BaseCampCommon
             // Builds a standalone XML fragment with a PerformanceDataList root element. Each
             // optional field is written only when it holds a non-default value, and the child
             // PerformanceData items are nested under a Children element.
-            string sSerial;
             XmlWriterSettings oSettings = new XmlWriterSettings();
             oSettings.Indent = true;
             oSettings.OmitXmlDeclaration = true;
@@ -337,8 +336,7 @@ namespace BaseCampCommon
 
             // The writer is flushed and closed before the builder is read. Reading it earlier
             // could return truncated text.
-            sSerial = sb.ToString();
-            return sSerial;
+            return sb.ToString();
         }
 
         /// <summary>
@@ -679,12 +677,12 @@ namespace BaseCampCommon
             string xml = this.GetSerialization();
 
             Encryption encryption = new Encryption();
-            byte[] encrypt = encryption.Encrypt(xml);
+            byte[] encryptedBytes = encryption.Encrypt(xml);
 
             // FileMode.Create replaces any existing file, so the previous contents are lost even
             // if a later step fails.
             BinaryWriter binWriter = new BinaryWriter(File.Open(Path, FileMode.Create));
-            binWriter.Write(encrypt);
+            binWriter.Write(encryptedBytes);
             binWriter.Close();
 
             SharedFunctions.SetFileSecurity(Path);
@@ -706,11 +704,11 @@ namespace BaseCampCommon
                 binReader.Close();
 
                 Encryption encryption = new Encryption();
-                byte[] decrypt = encryption.Decrypt(encrypted);
+                byte[] decrypted = encryption.Decrypt(encrypted);
 
                 // The decrypted bytes are decoded as UTF-8 before parsing, so Encrypt and Decrypt
                 // must round-trip UTF-8 text.
-                this.LoadSerialization(Encoding.UTF8.GetString(decrypt));
+                this.LoadSerialization(Encoding.UTF8.GetString(decrypted));
             }
         }
 
@@ -722,7 +720,6 @@ namespace BaseCampCommon
         {
             // Produces a UserInfoList root element with one UserInfo child per item. An empty list
             // yields an empty root element.
-            string sSerial;
             XmlWriterSettings oSettings = new XmlWriterSettings();
             oSettings.Indent = true;
             oSettings.OmitXmlDeclaration = true;
@@ -744,8 +741,7 @@ namespace BaseCampCommon
             // and close it
             oXW.Close();
 
-            sSerial = sb.ToString();
-            return sSerial;
+            return sb.ToString();
         }
 
         /// <summary>
@@ -822,10 +818,10 @@ namespace BaseCampCommon
                 string xml = this.GetSerialization();
 
                 Encryption encryption = new Encryption();
-                byte[] encrypt = encryption.Encrypt(xml);
+                byte[] encryptedBytes = encryption.Encrypt(xml);
 
                 BinaryWriter binWriter = new BinaryWriter(File.Open(Path, FileMode.Create));
-                binWriter.Write(encrypt);
+                binWriter.Write(encryptedBytes);
                 binWriter.Close();
 
                 SharedFunctions.SetFileSecurity(Path);
@@ -846,9 +842,9 @@ namespace BaseCampCommon
                 binReader.Close();
 
                 Encryption encryption = new Encryption();
-                byte[] decrypt = encryption.Decrypt(encrypted);
+                byte[] decrypted = encryption.Decrypt(encrypted);
 
-                this.LoadSerialization(Encoding.UTF8.GetString(decrypt));
+                this.LoadSerialization(Encoding.UTF8.GetString(decrypted));
             }
         }
 
@@ -858,7 +854,6 @@ namespace BaseCampCommon
         /// <returns></returns>
         public string GetSerialization()
         {
-            string sSerial;
             XmlWriterSettings oSettings = new XmlWriterSettings();
             oSettings.Indent = true;
             oSettings.OmitXmlDeclaration = true;
@@ -897,9 +892,7 @@ namespace BaseCampCommon
             // and close it
             oXW.Close();
 
-            sSerial = sb.ToString();
-
-            return sSerial;
+            return sb.ToString();
         }
 
         /// <summary>
@@ -1039,7 +1032,6 @@ namespace BaseCampCommon
         /// <returns></returns>
         public string GetSerialization()
         {
-            string sSerial;
             XmlWriterSettings oSettings = new XmlWriterSettings();
             oSettings.Indent = true;
             oSettings.OmitXmlDeclaration = true;
@@ -1098,8 +1090,7 @@ namespace BaseCampCommon
             // and close it
             oXW.Close();
 
-            sSerial = sb.ToString();
-            return sSerial;
+            return sb.ToString();
         }
 
         /// <summary>

@@ -37,7 +37,7 @@ namespace BaseCampCommon
         public int WriteString(string outString)
         {
             byte[] a_oBuffer = Encoding.UTF8.GetBytes(outString);
-            int iLength = Math.Min(a_oBuffer.Length, (int)UInt16.MaxValue);
+            int iLength = Math.Min(a_oBuffer.Length, UInt16.MaxValue);
 
             m_oStream.WriteByte((byte)(iLength / 256));
             m_oStream.WriteByte((byte)(iLength & 255));

@@ -23,7 +23,7 @@ namespace BaseCampCommon
         private int m_iScreenResWidth;
         private int m_iScreenResHeight;
         private bool m_bFenevisionExists;
-        private bool m_bEdgeNetExists;
+        private bool m_bEdgenetExists;
 
         /// <summary>
         /// Last time a FENMERO connection was attempted.
@@ -176,12 +176,12 @@ namespace BaseCampCommon
         {
             get
             {
-                return this.m_bEdgeNetExists;
+                return this.m_bEdgenetExists;
             }
 
             set
             {
-                this.m_bEdgeNetExists = value;
+                this.m_bEdgenetExists = value;
             }
         }
 

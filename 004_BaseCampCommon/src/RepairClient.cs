@@ -41,10 +41,10 @@ namespace BaseCampCommon
                         Params.UserName = m_oCC.UserName;
                         Params.Password = m_oCC.Password;
                         Params.TargetApp = FENMEROProcess.Application.AutoloaderUpdater;
-                        Params.AdditionalParamaters.Add("none");
-                        Params.AdditionalParamaters.Add("1");
-                        Params.AdditionalParamaters.Add("0");
-                        Params.AdditionalParamaters.Add("1");
+                        Params.AdditionalParameters.Add("none");
+                        Params.AdditionalParameters.Add("1");
+                        Params.AdditionalParameters.Add("0");
+                        Params.AdditionalParameters.Add("1");
                         FENMEROProcess.Launch(Params);
                     }
                     else

@@ -27,7 +27,7 @@ namespace BaseCampCommon
         private int m_iScreenResWidth;
         private int m_iScreenResHeight;
         private bool m_bFenevisionExists;
-        private bool m_bEdgeNetExists;
+        private bool m_bEdgenetExists;
         
         public DateTime LastFENMEROConnection
         {
@@ -83,8 +83,8 @@ namespace BaseCampCommon
         }
         public bool EdgenetExists
         {
-            get { return m_bEdgeNetExists; }
-            set { m_bEdgeNetExists = value; }
+            get { return m_bEdgenetExists; }
+            set { m_bEdgenetExists = value; }
         }
 
         /// <summary>

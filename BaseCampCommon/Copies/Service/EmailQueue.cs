@@ -29,7 +29,7 @@ namespace BaseCampCommon
             m_sAppPath = appPath;
             m_gBaseCampGuid = baseCampGuid;
 
-            m_oEmailErrorLog = new LogFile(Path.Combine(appPath, "ServiceLogs") + "\\emailqueue.log");
+            m_oEmailErrorLog = new LogFile(Path.Combine(appPath, LogFile.LOG_DIRECTORY) + "\\emailqueue.log");
 
             m_iMaxSendAttempts = maxSendAttempts;      
         }
@@ -114,7 +114,7 @@ namespace BaseCampCommon
                 }
                 catch (Exception ex)
                 {
-                    LogFile errorLog = new LogFile(Path.Combine(appPath, "ServiceLogs") + "\\emailqueue.log");
+                    LogFile errorLog = new LogFile(Path.Combine(appPath, LogFile.LOG_DIRECTORY) + "\\emailqueue.log");
                     errorLog.Write(ex);
                 }
             }

@@ -131,16 +131,16 @@ namespace BaseCampCommon
             }
         }
 
-        private bool m_bEdgeNetExists;
+        private bool m_bEdgenetExists;
         public bool EdgenetExists
         {
             get
             {
-                return m_bEdgeNetExists;
+                return m_bEdgenetExists;
             }
             set
             {
-                m_bEdgeNetExists = value;
+                m_bEdgenetExists = value;
             }
         }
 
@@ -287,40 +287,40 @@ namespace BaseCampCommon
         /// </summary>
         public void LoadSerialization(XmlNode node)
         {
-            XmlNode Node;
+            XmlNode subNode;
 
-            Node = node.SelectSingleNode("LastFENMEROConnection");
-            if (Node != null) LastFENMEROConnection = Convert.ToDateTime(Node.InnerText, System.Globalization.CultureInfo.InvariantCulture);
+            subNode = node.SelectSingleNode("LastFENMEROConnection");
+            if (subNode != null) LastFENMEROConnection = Convert.ToDateTime(subNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
 
-            Node = node.SelectSingleNode("LastLowVersionQuestion");
-            if (Node != null) LastLowVersionQuestion = Convert.ToDateTime(Node.InnerText, System.Globalization.CultureInfo.InvariantCulture);
+            subNode = node.SelectSingleNode("LastLowVersionQuestion");
+            if (subNode != null) LastLowVersionQuestion = Convert.ToDateTime(subNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
 
-            Node = node.SelectSingleNode("EnableMessages");
-            if (Node != null) EnableMessages = Convert.ToBoolean(Node.InnerText);
+            subNode = node.SelectSingleNode("EnableMessages");
+            if (subNode != null) EnableMessages = Convert.ToBoolean(subNode.InnerText);
 
-            Node = node.SelectSingleNode("LastPerformanceDataSend");
-            if (Node != null) LastPerformanceDataSend = Convert.ToDateTime(Node.InnerText, System.Globalization.CultureInfo.InvariantCulture);
+            subNode = node.SelectSingleNode("LastPerformanceDataSend");
+            if (subNode != null) LastPerformanceDataSend = Convert.ToDateTime(subNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
 
-            Node = node.SelectSingleNode("LastAutoFind");
-            if (Node != null) LastAutoFind = Convert.ToDateTime(Node.InnerText, System.Globalization.CultureInfo.InvariantCulture);
+            subNode = node.SelectSingleNode("LastAutoFind");
+            if (subNode != null) LastAutoFind = Convert.ToDateTime(subNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
 
-            Node = node.SelectSingleNode("LastAutoload");
-            if (Node != null)
+            subNode = node.SelectSingleNode("LastAutoload");
+            if (subNode != null)
             {
-                LastAutoload = Convert.ToDateTime(Node.InnerText, System.Globalization.CultureInfo.InvariantCulture);
+                LastAutoload = Convert.ToDateTime(subNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
             }
 
-            Node = node.SelectSingleNode("ScreenResWidth");
-            if (Node != null) ScreenResWidth = Convert.ToInt32(Node.InnerText);
+            subNode = node.SelectSingleNode("ScreenResWidth");
+            if (subNode != null) ScreenResWidth = Convert.ToInt32(subNode.InnerText);
 
-            Node = node.SelectSingleNode("ScreenResHeight");
-            if (Node != null) ScreenResHeight = Convert.ToInt32(Node.InnerText);
+            subNode = node.SelectSingleNode("ScreenResHeight");
+            if (subNode != null) ScreenResHeight = Convert.ToInt32(subNode.InnerText);
 
-            Node = node.SelectSingleNode("EdgenetExists");
-            if (Node != null) EdgenetExists = Boolean.Parse(Node.InnerText);
+            subNode = node.SelectSingleNode("EdgenetExists");
+            if (subNode != null) EdgenetExists = Boolean.Parse(subNode.InnerText);
 
-            Node = node.SelectSingleNode("FenevisionExists");
-            if (Node != null) FenevisionExists = Boolean.Parse(Node.InnerText);
+            subNode = node.SelectSingleNode("FenevisionExists");
+            if (subNode != null) FenevisionExists = Boolean.Parse(subNode.InnerText);
         }
     }
 }

@@ -140,25 +140,25 @@ namespace BaseCampCommon
 
 		public void LoadSerialization(XmlNode node)
         {
-            XmlNode Node;
+            XmlNode subNode;
 
-            Node = node.SelectSingleNode("InstallGuid");
+            subNode = node.SelectSingleNode("InstallGuid");
             // The Guid constructor throws on malformed text, and the remaining elements are then
             // not loaded.
-            if (Node != null) this.InstallGuid = new Guid(Node.InnerText);
+            if (subNode != null) this.InstallGuid = new Guid(subNode.InnerText);
 
-            Node = node.SelectSingleNode("Type");
+            subNode = node.SelectSingleNode("Type");
             // An integer with no matching enum member is cast without any error.
-            if (Node != null) this.Type = (BaseCampErrorType)Convert.ToInt32(Node.InnerText, CultureInfo.InvariantCulture);
+            if (subNode != null) this.Type = (BaseCampErrorType)Convert.ToInt32(subNode.InnerText, CultureInfo.InvariantCulture);
 
-            Node = node.SelectSingleNode("Message");
-            if (Node != null) this.Message = Node.InnerText;
+            subNode = node.SelectSingleNode("Message");
+            if (subNode != null) this.Message = subNode.InnerText;
 
-            Node = node.SelectSingleNode("Source");
-            if (Node != null) this.Source = Node.InnerText;
+            subNode = node.SelectSingleNode("Source");
+            if (subNode != null) this.Source = subNode.InnerText;
 
-            Node = node.SelectSingleNode("StackTrace");
-            if (Node != null) this.StackTrace = Node.InnerText;
+            subNode = node.SelectSingleNode("StackTrace");
+            if (subNode != null) this.StackTrace = subNode.InnerText;
         }
 		#endregion
     }

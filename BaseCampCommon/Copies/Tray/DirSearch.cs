@@ -62,8 +62,8 @@ namespace BaseCampCommon
 
                     // On 32-bit Windows this variable is null, and Directory.Exists returns false
                     // for null, so the search is skipped.
-                    string sPath2 = Environment.GetEnvironmentVariable("ProgramFiles(x86)");
-                    if (Directory.Exists(sPath2)) { Search(sPath2); }
+                    string sPathX86 = Environment.GetEnvironmentVariable("ProgramFiles(x86)");
+                    if (Directory.Exists(sPathX86)) { Search(sPathX86); }
                 }
                 else
                 {

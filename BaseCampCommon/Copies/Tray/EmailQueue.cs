@@ -19,7 +19,7 @@ namespace BaseCampCommon
         {
             m_sAppPath = appPath;
             m_gBaseCampGuid = baseCampGuid;
-            m_oEmailErrorLog = new LogFile(Path.Combine(appPath, "ServiceLogs") + @"\emailqueue.log");
+            m_oEmailErrorLog = new LogFile(Path.Combine(appPath, LogFile.LOG_DIRECTORY) + @"\emailqueue.log");
             m_iMaxSendAttempts = maxSendAttempts;
         }
 
@@ -91,7 +91,7 @@ namespace BaseCampCommon
                 }
                 catch (Exception exc)
                 {
-                    LogFile oErrorLog = new LogFile(Path.Combine(appPath, "ServiceLogs") + @"\emailqueue.log");
+                    LogFile oErrorLog = new LogFile(Path.Combine(appPath, LogFile.LOG_DIRECTORY) + @"\emailqueue.log");
                     oErrorLog.Write(exc);
                 }
             }

@@ -24,10 +24,10 @@ namespace BaseCampCommon
             // the list.
             foreach (XmlNode node in xmlDoc.DocumentElement.ChildNodes)
             {
-                ExceptionErrorInformation eci = new ExceptionErrorInformation();
-                eci.LoadSerialization(node.OuterXml);
+                ExceptionErrorInformation child = new ExceptionErrorInformation();
+                child.LoadSerialization(node.OuterXml);
                 
-                Add(eci);
+                Add(child);
             }
         }
 
@@ -51,9 +51,9 @@ namespace BaseCampCommon
         {
             myXmlTextWriter.WriteStartElement("ExceptionErrorInformationList");
 
-            foreach (ExceptionErrorInformation eci in this)
+            foreach (ExceptionErrorInformation child in this)
             {
-                eci.WriteSerialization(myXmlTextWriter);
+                child.WriteSerialization(myXmlTextWriter);
             }
 
             myXmlTextWriter.WriteEndElement();

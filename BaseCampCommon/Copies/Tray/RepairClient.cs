@@ -44,10 +44,10 @@ namespace BaseCampCommon
                         fenmeroParams.UserName = m_oCC.UserName;
                         fenmeroParams.Password = m_oCC.Password;
                         fenmeroParams.TargetApp = FENMEROProcess.Application.AutoloaderUpdater;
-                        fenmeroParams.AdditionalParamaters.Add("none");
-                        fenmeroParams.AdditionalParamaters.Add("1");
-                        fenmeroParams.AdditionalParamaters.Add("0");
-                        fenmeroParams.AdditionalParamaters.Add("1");
+                        fenmeroParams.AdditionalParameters.Add("none");
+                        fenmeroParams.AdditionalParameters.Add("1");
+                        fenmeroParams.AdditionalParameters.Add("0");
+                        fenmeroParams.AdditionalParameters.Add("1");
                         FENMEROLaunchProcessResult result = FENMEROProcess.Launch(fenmeroParams);
                     }
                     else
@@ -56,7 +56,7 @@ namespace BaseCampCommon
                         psi.WorkingDirectory = sClientDir;
                         int nProcessExitCode = -1;
 
-                        using (Process autoloader_extended = System.Diagnostics.Process.Start(psi))
+                        using (Process oUpdaterProcess = System.Diagnostics.Process.Start(psi))
                         {
                             // PM_Lock is rewritten with the current time every 60 s while the
                             // updater runs. This lets a live updater be told apart from a stale
@@ -66,14 +66,14 @@ namespace BaseCampCommon
                             tw.Close();
                             // Setting the priority of a process that has already exited throws,
                             // hence the HasExited check.
-                            if (!autoloader_extended.HasExited) autoloader_extended.PriorityClass = ProcessPriorityClass.BelowNormal;
-                            while (!autoloader_extended.WaitForExit(60000))
+                            if (!oUpdaterProcess.HasExited) oUpdaterProcess.PriorityClass = ProcessPriorityClass.BelowNormal;
+                            while (!oUpdaterProcess.WaitForExit(60000))
                             {
                                 tw = new StreamWriter(File.Open(sClientDir + "\\PM_Lock", FileMode.Create));
                                 tw.WriteLine(DateTime.Now.ToString(CultureInfo.InvariantCulture));
                                 tw.Close();
                             }
-                            nProcessExitCode = autoloader_extended.ExitCode;
+                            nProcessExitCode = oUpdaterProcess.ExitCode;
                         }
                     }
                 }

@@ -234,22 +234,22 @@ namespace BaseCampCommon
                 if (vers.Length > 0)
                 {
                     string ver = vers[0];
-                    string[] tmp = ver.Split('.');
+                    string[] VersionItems = ver.Split('.');
                     Version = ver;
                     //at least we need 4 string here...3.0.0.0, or 3017.0.0.0
-                    if (tmp.Length >= 4)
+                    if (VersionItems.Length >= 4)
                     {
-                        if (tmp[0].Length == 4)
+                        if (VersionItems[0].Length == 4)
                         {
                             DotNetVersion = 100;        //no need to read .NET version here because the v100 use 3017.0.0.0
-                            MajorVersion = Convert.ToInt32(tmp[0]);
-                            MinorVersion = Convert.ToInt32(tmp[1]);
+                            MajorVersion = Convert.ToInt32(VersionItems[0]);
+                            MinorVersion = Convert.ToInt32(VersionItems[1]);
                         }
                         else
                         {
-                            DotNetVersion = Convert.ToDouble(tmp[0]) + Convert.ToDouble(tmp[1]) / 10;
-                            MajorVersion = Convert.ToInt32(tmp[2]);
-                            MinorVersion = Convert.ToInt32(tmp[3]);
+                            DotNetVersion = Convert.ToDouble(VersionItems[0]) + Convert.ToDouble(VersionItems[1]) / 10;
+                            MajorVersion = Convert.ToInt32(VersionItems[2]);
+                            MinorVersion = Convert.ToInt32(VersionItems[3]);
                         }
                         retVal = true;
                     }
