@@ -29,7 +29,7 @@ namespace BaseCampTray
             return (ReturnCodes)Webservice.IsAlive();
         }
 
-        public ReturnCodes WriteErrorRemote(BaseCampError Error, LogFile ErrorLog, string WebServices)
+        public ReturnCodes WriteErrorRemote(BaseCampError Error, LogFile ErrorLog, string WebServiceURL)
         {
             ReturnCodes Result = ReturnCodes.NetworkProblems;
             try
@@ -46,7 +46,7 @@ namespace BaseCampTray
                 sXML = System.Convert.ToBase64String(Output);
                 //Write the data
                 Service1 Webservice = new Service1();
-                Webservice.Url = WebServices;
+                Webservice.Url = WebServiceURL;
                 Result = (ReturnCodes)Webservice.WriteErrorRemote(sXML);
             }
             catch (Exception ex)

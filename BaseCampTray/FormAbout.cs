@@ -19,14 +19,14 @@ namespace BaseCampTray
         /// <summary>
         /// DevOptions decides whether the issue-report and uninstall buttons are shown.
         /// </summary>
-        public FormAbout(Guid InstallGuid, LogFile Errorlog, string AppPath, bool DevOptions)
+        public FormAbout(Guid InstallGuid, LogFile ErrorLog, string AppPath, bool DevOptions)
         {
             InitializeComponent();
 
             this.Icon = Properties.Resources.AppIcon;
 
             m_gInstallGuid = InstallGuid;
-            m_oErrorLog = Errorlog;
+            m_oErrorLog = ErrorLog;
             m_sAppPath = AppPath;
             m_bDevOptions = DevOptions;
 

@@ -198,18 +198,18 @@ namespace BaseCampTray {
             if (!m_bLoading)
             {
                 // AUTOLOADER
-                m_oAdvancedOptions.AutoloaderStartTime = Convert.ToDateTime(dtPickerStartTimeAL.Value);
-                m_oAdvancedOptions.AutoloaderEndTime = Convert.ToDateTime(dtPickerEndTimeAL.Value);
+                m_oAdvancedOptions.AutoloaderStartTime = dtPickerStartTimeAL.Value;
+                m_oAdvancedOptions.AutoloaderEndTime = dtPickerEndTimeAL.Value;
 
                 // The item was added as a float and is shown in the current culture, so parsing
                 // the text back here uses the same culture.
                 m_oAdvancedOptions.AutoloaderFrequencyHours = Convert.ToSingle(cmbFreqHoursAL.Text);
 
                 // AUTOSEARCH
-                m_oAdvancedOptions.AutoSearchStartTime = Convert.ToDateTime(dtPickerStartTimeAS.Value);
+                m_oAdvancedOptions.AutoSearchStartTime = dtPickerStartTimeAS.Value;
                 m_oAdvancedOptions.AutoSearchFrequencyDays = 5;
 
-                bool searchFileSystem = Convert.ToBoolean(chkEnableAS.Checked);
+                bool searchFileSystem = chkEnableAS.Checked;
                 m_oAdvancedOptions.EnableAutoSearchFileSystem = searchFileSystem;
                 // The start-time picker is enabled only while the file-system search is on, as in
                 // Initialize.

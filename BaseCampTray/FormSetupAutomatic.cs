@@ -74,12 +74,12 @@ namespace BaseCampTray
             lblSearchStatus.ForeColor = System.Drawing.Color.Green;
 
             //Let's parse the list of possible files and validate each client
-            List<string> FENMEROApp = m_oThreadedSearchClass.ClientFiles;
+            List<string> ClientFiles = m_oThreadedSearchClass.ClientFiles;
 
             // A candidate is kept only if its folder has FENMERO_App.ver and lacks ServerManifest.xml.
             // Clients that fail the version check are still added, flagged LowVersion, so the
             // finish page can list them as not optimized.
-            foreach (string Client in FENMEROApp)
+            foreach (string Client in ClientFiles)
             {
                 //Check to see if it really is a client or if it is actually the branch cache background client
                 if (File.Exists(Client.Substring(0, Client.LastIndexOf("\\")) + "\\FENMERO_App.ver") && !File.Exists(Client.Substring(0, Client.LastIndexOf("\\")) + "\\ServerManifest.xml"))

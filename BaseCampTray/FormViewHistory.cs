@@ -130,7 +130,6 @@ namespace BaseCampTray
                         {
                             if (iCode == Convert.ToInt32(Enum.GetValues(typeof(AutoloaderExitCodes)).GetValue(j - 1)))
                             {
-                                AutoloaderExitCodes eCode = (AutoloaderExitCodes)iCode;
                                 string sResolution = string.Empty;
                                 string sStatus = string.Empty;
                                 bool bError = false;
@@ -214,71 +213,68 @@ namespace BaseCampTray
                                         sResolution = Strings.AutoloaderExitCodesBaseCampVersionMismatchShortResolutionMsg;
                                         bWarning = true;
                                         break;
-                                    // C# requires distinct case labels, so the numeric labels from
-                                    // here on never equal a named member handled above. The gate
-                                    // before this switch means they can only match values that
-                                    // AutoloaderExitCodes also defines.
-                                    case 205:
+                                    case (int)AutoloaderExitCodes.ManualRunNoUpdatesNeeded:
                                         sStatus = Strings.AutoloaderExitCodesNoUpdatesNeededShortMsg;
                                         break;
-                                    case 211:
+                                    case (int)AutoloaderExitCodes.ManualRunCacheUpdatedAndSuccess:
                                         bClientUpdated = true;
                                         sStatus = Strings.AutoloaderExitCodesSuccessShortMsg;
                                         break;
-                                    case 201:
+                                    case (int)AutoloaderExitCodes.ManualRunErrorOccurred:
                                         sStatus = Strings.AutoloaderExitCodesErrorOccurredShortMsg;
                                         sResolution = Strings.AutoloaderExitCodesErrorOccurredResolutionShortMsg;
                                         bError = true;
                                         break;
-                                    case 202:
+                                    case (int)AutoloaderExitCodes.ManualRunAutoloaderUpdateNeeded:
                                         sStatus = Strings.AutoloaderExitCodesAutoloaderUpdateNeededShortMsg;
                                         sResolution = Strings.AutoloaderExitCodesErrorOccurredResolutionShortMsg;
                                         bError = true;
                                         break;
-                                    case 203:
+                                    case (int)AutoloaderExitCodes.ManualRunAutoloaderRunning:
                                         sStatus = Strings.AutoloaderExitCodesAutoloaderRunningShortMsg;
                                         sResolution = Strings.AutoloaderExitCodesErrorOccurredResolutionShortMsg;
                                         bWarning = true;
                                         break;
-                                    case 204:
+                                    case (int)AutoloaderExitCodes.ManualRunLoginFailed:
                                         sStatus = Strings.AutoloaderExitCodesLoginFailedShortMsg;
                                         sResolution = Strings.AutoloaderExitCodesLoginFailedShortResolutionMsg;
                                         bError = true;
                                         break;
-                                    case 207:
+                                    case (int)AutoloaderExitCodes.ManualRunInvalidCache:
                                         sStatus = Strings.AutoloaderExitCodesInvalidCacheShortMsg;
                                         sResolution = Strings.AutoloaderExitCodesInvalidCacheShortResolutionMsg;
                                         bWarning = true;
                                         break;
-                                    case 208:
+                                    case (int)AutoloaderExitCodes.ManualRunCannotConnectToServer:
                                         sStatus = Strings.AutoloaderExitCodesCannotConnectToServerShortMsg;
                                         sResolution = Strings.AutoloaderExitCodesCannotConnectToServerShortResolutionMsg;
                                         bError = true;
                                         break;
-                                    case 209:
+                                    case (int)AutoloaderExitCodes.ManualRunAutoloaderUnexpectedShutdown:
                                         sStatus = Strings.AutoloaderExitCodesErrorOccurredShortMsg;
                                         sResolution = Strings.AutoloaderExitCodesErrorOccurredResolutionShortMsg;
                                         bError = true;
                                         break;
-                                    case 210:
+                                    case (int)AutoloaderExitCodes.ManualRunAutoloaderHeartbeatStale:
                                         sStatus = Strings.AutoloaderExitCodesErrorOccurredShortMsg;
                                         sResolution = Strings.AutoloaderExitCodesErrorOccurredResolutionShortMsg;
                                         bError = true;
                                         break;
-                                    case 213:
+                                    case (int)AutoloaderExitCodes.ManualRunCacheUpdatedAndErrorOccurred:
                                         sStatus = Strings.AutoloaderExitCodesCacheUpdatedAndErrorOccurredShortMsg;
                                         sResolution = Strings.AutoloaderExitCodesCacheUpdatedAndErrorOccurredShortResolutionMsg;
                                         bClientUpdated = true;
                                         break;
-                                    // 212 and 213 set only bClientUpdated, so these rows turn
+                                    // ManualRunCacheUpdatedAndAutoloaderRunning and ManualRunCacheUpdatedAndErrorOccurred
+                                    // set only bClientUpdated, so these rows turn
                                     // green but keep the info icon even though they carry a
                                     // resolution.
-                                    case 212:
+                                    case (int)AutoloaderExitCodes.ManualRunCacheUpdatedAndAutoloaderRunning:
                                         sStatus = Strings.AutoloaderExitCodesCacheUpdatedAndErrorOccurredShortMsg;
                                         sResolution = Strings.AutoloaderExitCodesCacheUpdatedAndErrorOccurredShortResolutionMsg;
                                         bClientUpdated = true;
                                         break;
-                                    case 214:
+                                    case (int)AutoloaderExitCodes.ManualRunBaseCampVersionMismatch:
                                         sStatus = Strings.AutoloaderExitCodesBaseCampVersionMismatchShortMsg;
                                         sResolution = Strings.AutoloaderExitCodesBaseCampVersionMismatchShortResolutionMsg;
                                         bWarning = true;

@@ -19,11 +19,11 @@ namespace BaseCampTray {
         var loadDisableMessages = true;
 
         if (args.Length > 0) {
-          arg = args[0].ToString();
+          arg = args[0];
 
           // A third argument prevents the "Fail" check.
           if (args.Length == 2) {
-            if (args[1].ToString() == "Fail") loadDisableMessages = false;
+            if (args[1] == "Fail") loadDisableMessages = false;
           }
         }
 
