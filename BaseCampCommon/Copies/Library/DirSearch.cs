@@ -65,14 +65,14 @@ namespace BaseCampCommon
             {
                 if (m_bQuickSearch)
                 {
-                    string temp = Environment.GetFolderPath(System.Environment.SpecialFolder.ProgramFiles);
-                    if (Directory.Exists(temp))
-                        Search(temp);
+                    string sProgramFilesDir = Environment.GetFolderPath(System.Environment.SpecialFolder.ProgramFiles);
+                    if (Directory.Exists(sProgramFilesDir))
+                        Search(sProgramFilesDir);
                     // On a 32-bit system this variable is null, and Directory.Exists(null) returns
                     // false, so that root is skipped.
-                    temp = Environment.GetEnvironmentVariable("ProgramFiles(x86)");
-                    if (Directory.Exists(temp))
-                        Search(temp);
+                    sProgramFilesDir = Environment.GetEnvironmentVariable("ProgramFiles(x86)");
+                    if (Directory.Exists(sProgramFilesDir))
+                        Search(sProgramFilesDir);
                 }
                 else
                 {
@@ -133,9 +133,9 @@ namespace BaseCampCommon
                         // Takes the last path segment including its leading backslash. For
                         // example, "C:\Temp" gives "\temp", which the checks below match
                         // case-insensitively.
-                        string sTest = dirInfo.ToString().Substring(dirInfo.ToString().LastIndexOf("\\")).ToLower();
-                        if (string.Compare(sTest, "\\$recycle.bin", true) == 0 || string.Compare(sTest, "\\recycler", true) == 0 ||
-                            string.Compare(sTest, "\\temp", true) == 0)
+                        string sDirName = dirInfo.ToString().Substring(dirInfo.ToString().LastIndexOf("\\")).ToLower();
+                        if (string.Compare(sDirName, "\\$recycle.bin", true) == 0 || string.Compare(sDirName, "\\recycler", true) == 0 ||
+                            string.Compare(sDirName, "\\temp", true) == 0)
                         {
                             blackListedDir = true;
                         }
@@ -146,9 +146,9 @@ namespace BaseCampCommon
                             // directory. The recursion below still runs.
                             try
                             {
-                                foreach (string sclientExe in Directory.GetFiles(d, "ParadigmPlus.exe"))
+                                foreach (string sClientExe in Directory.GetFiles(d, "ParadigmPlus.exe"))
                                 {
-                                    m_oClientFiles.Add(sclientExe);
+                                    m_oClientFiles.Add(sClientExe);
                                 }
                                 if (Directory.GetFiles(d, "Seldelix.exe").Length > 0)
                                     m_oBCInfo.SeldelixExists = true;

@@ -22,22 +22,21 @@ namespace BaseCampCommon
         /// </summary>
         public void Run()
         {
-            string sAutoload = m_oCC.Location.Substring(0, m_oCC.Location.LastIndexOf("\\"));
-            string sRec = sAutoload + "\\AutoloaderUpdater.exe";
+            string sClientDir = m_oCC.Location.Substring(0, m_oCC.Location.LastIndexOf("\\"));
+            string sExecPath = sClientDir + "\\AutoloaderUpdater.exe";
 
             try
             {
-                if (File.Exists(sRec))
+                if (File.Exists(sExecPath))
                 {
                     ProcessStartInfo psi = new ProcessStartInfo();
-                    psi.FileName = sRec;
-                    string strArguments = string.Empty;
+                    psi.FileName = sExecPath;
                     // With credentials, the updater is started through FENMEROProcess and is not
                     // waited on. No lock file is written in this path.
                     if (!string.IsNullOrEmpty(m_oCC.UserName) && !string.IsNullOrEmpty(m_oCC.Password))
                     {
                         FENMEROLaunchProcessParams Params = new FENMEROLaunchProcessParams();
-                        Params.LocationOfExecutable = sAutoload;
+                        Params.LocationOfExecutable = sClientDir;
                         Params.UserName = m_oCC.UserName;
                         Params.Password = m_oCC.Password;
                         Params.TargetApp = FENMEROProcess.Application.AutoloaderUpdater;
@@ -49,13 +48,13 @@ namespace BaseCampCommon
                     }
                     else
                     {
-                        psi.Arguments = strArguments;
-                        psi.WorkingDirectory = sAutoload;
+                        psi.Arguments = string.Empty;
+                        psi.WorkingDirectory = sClientDir;
                         using (Process p = Process.Start(psi))
                         {
                             // The lock file is written only after the process has started, and it
                             // holds the current time in the invariant culture.
-                            using (StreamWriter sw = new StreamWriter(File.Open(sAutoload + "\\PM_Lock", FileMode.Create)))
+                            using (StreamWriter sw = new StreamWriter(File.Open(sClientDir + "\\PM_Lock", FileMode.Create)))
                             {
                                 sw.WriteLine(DateTime.Now.ToString(CultureInfo.InvariantCulture));
                             }
@@ -68,12 +67,11 @@ namespace BaseCampCommon
                             while (p.WaitForExit(60000) == false)
                             {
                                 //***** update the lock file
-                                using (StreamWriter sw = new StreamWriter(File.Open(sAutoload + "\\PM_Lock", FileMode.Create)))
+                                using (StreamWriter sw = new StreamWriter(File.Open(sClientDir + "\\PM_Lock", FileMode.Create)))
                                 {
                                     sw.WriteLine(DateTime.Now.ToString(CultureInfo.InvariantCulture));
                                 }
                             }
-                            int iExit = p.ExitCode;
                         }
                     }
                 }
@@ -85,8 +83,8 @@ namespace BaseCampCommon
 
             // Runs after the catch, so the lock is also removed when the updater failed to start
             // or threw.
-            if (File.Exists(sAutoload + "\\PM_Lock"))
-                File.Delete(sAutoload + "\\PM_Lock");
+            if (File.Exists(sClientDir + "\\PM_Lock"))
+                File.Delete(sClientDir + "\\PM_Lock");
         }
 
     }

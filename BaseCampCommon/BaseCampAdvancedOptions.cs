@@ -346,11 +346,11 @@ namespace BaseCampCommon
                 xtw.WriteEndElement();
                 xtw.WriteStartElement("EmailAddressesToSendError");
                 {
-                    foreach (var f in EmailAddressesToSendError)
+                    foreach (var emailAddress in EmailAddressesToSendError)
                     {
                         xtw.WriteStartElement("EmailAddress");
                         {
-                            xtw.WriteString(f);
+                            xtw.WriteString(emailAddress);
                         }
                         xtw.WriteEndElement();
                     }
@@ -448,16 +448,16 @@ namespace BaseCampCommon
             if (subNode != null)
             {
                 var autoFreqs = new List<float>();
-                foreach (XmlNode sNode in subNode.ChildNodes)
+                foreach (XmlNode choiceNode in subNode.ChildNodes)
                 {
-                    if (sNode.Name == "Choice")
+                    if (choiceNode.Name == "Choice")
                     {
-                        float test = 0f;
+                        float freq = 0f;
                         // Choices outside 0.5 to 24 hours, or unparsable, are dropped. For
                         // example, 0.25 and 48 are discarded, while 0.5 and 24 are kept.
-                        if (float.TryParse(sNode.InnerText, NumberStyles.Number, CultureInfo.InvariantCulture, out test) && (test >= 0.5f && test <= 24))
+                        if (float.TryParse(choiceNode.InnerText, NumberStyles.Number, CultureInfo.InvariantCulture, out freq) && (freq >= 0.5f && freq <= 24))
                         {
-                            autoFreqs.Add(test);
+                            autoFreqs.Add(freq);
                         }
                     }
                 }
@@ -522,11 +522,11 @@ namespace BaseCampCommon
             EmailAddressesToSendError = new List<string>();
             if (subNode != null)
             {
-                foreach (XmlNode sNode in subNode.ChildNodes)
+                foreach (XmlNode addressNode in subNode.ChildNodes)
                 {
-                    if (sNode.Name == "EmailAddress")
+                    if (addressNode.Name == "EmailAddress")
                     {
-                        EmailAddressesToSendError.Add(sNode.InnerText);
+                        EmailAddressesToSendError.Add(addressNode.InnerText);
                     }
                 }
             }
