@@ -6,13 +6,13 @@ namespace BaseCampServiceRestarter {
     internal class Program {
         private static void Main(string[] args) {
             try {
-                string destination = typeof(Program).Assembly.Location;
+                string appFolder = typeof(Program).Assembly.Location;
                 // Trims the file name from the assembly path, leaving the tool's folder;
                 // LastIndexOf throws if the path holds no backslash, which the catch reports.
-                destination = destination.Substring(0, destination.LastIndexOf(@"\"));
+                appFolder = appFolder.Substring(0, appFolder.LastIndexOf(@"\"));
 
-                if (File.Exists(destination + @"\RestartService")) {
-                    File.Delete(destination + @"\RestartService");
+                if (File.Exists(appFolder + @"\RestartService")) {
+                    File.Delete(appFolder + @"\RestartService");
                 }
 
                 ServiceController winServiceController = new ServiceController("Northwind Base Camp");
